@@ -1,0 +1,921 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Threading;
+using Redemption;
+
+/// <summary>
+/// Drives the mailbox-file UI on behalf of MainForm: opens the store through a Redemption session,
+/// fills the folder trees, and runs the split on a worker thread while every control update is
+/// marshalled back with mainForm.Invoke.
+/// </summary>
+public sealed class PstLoader
+{
+    private MainForm mainForm;
+    private ProgressForm progressForm;
+    private TreeForm treeForm;
+    private PstExporter exporter;
+    public RDOSession Session;
+    public RDOPstStore PstStore;
+    public RDOFolder RootFolder;
+    public TreeNode PendingNode;
+    public TreeNode FolderNode;
+    public TreeNode SelectedNode;
+    private string fileName = string.Empty;
+    public string CurrentItem = string.Empty;
+    public double SizeMb = 0;
+    public long ItemBytes = 0;
+    public string ItemPath = string.Empty;
+    public string TargetPath = string.Empty;
+    public long SplitSizeKb = 0;
+    public ArrayList MarkedNames = new ArrayList();
+    public int TotalItems = 0;
+    public int Percent = 0;
+    private static int folderCounter = 0;
+    public delegate void ProgressValueDelegate(int progress);
+    public delegate void RefreshLabelsDelegate();
+    public delegate void UpdateTreeDelegate();
+    public delegate void ControlToggleDelegate();
+    public delegate void ReadSizeDelegate();
+    public delegate void ControlStateDelegate();
+    public delegate void FolderTreeDelegate();
+    public delegate void TreeResetDelegate();
+    public delegate void AddNodeDelegate(TreeNode node);
+    public delegate void AddChildrenDelegate(string folder, TreeNode node, ArrayList table, long size);
+    public delegate void EmptyDelegate();
+    public delegate void PanelVisibilityDelegate();
+    public delegate void ProgressTextDelegate(long value, string folder);
+    public delegate void MessageDelegate(string errormsg, string title);
+    public delegate void ClearInfoDelegate();
+
+    public PstLoader(MainForm form1)
+    {
+        this.mainForm = form1;
+    }
+
+    internal void ShowMarkedItems()
+    {
+        foreach (Object s in this.MarkedNames)
+        {
+            MessageBox.Show(s.ToString());
+        }
+    }
+
+    internal void BrowseAndOpenPst()
+    {
+        try
+        {
+            folderCounter = 0;
+            TotalItems = 0;
+            Percent = 0;
+            ItemBytes = 0;
+            SizeMb = 0;
+            // The counters are static or shared across loads, so they are zeroed before each new
+            // file; otherwise progress would carry over from the previous file.
+            mainForm.hj.Enabled = false;
+
+            mainForm.fz.Filter = StringTable.ls(163105505);
+            mainForm.fz.FileName = string.Empty;
+            mainForm.fz.ShowDialog();
+            fileName = mainForm.fz.FileName;
+
+            // An empty result from the dialog is accepted only when no file was loaded before; in
+            // that case the open action stays disabled and nothing is reset further. If a file is
+            // already showing, cancelling falls to the else branch and leaves that file in place.
+            if (!fileName.Equals(string.Empty) || mainForm.ga.Text.Equals(string.Empty))
+            {
+                if (fileName.Equals(string.Empty))
+                {
+                    mainForm.hj.Enabled = false;
+                    return;
+                }
+                MarkedNames.Clear();
+                Application.DoEvents();
+                mainForm.ga.Text = fileName;
+                mainForm.gl.Nodes.Clear();
+                mainForm.he.Visible = true;
+                Application.DoEvents();
+                //Open Session
+                Session = new RDOSessionClass();
+                // Logon with all nulls gives the Redemption session a default logon before the
+                // data file is attached as a store.
+                Session.Logon(null, null, null, null, null, null);
+                // The path comes from the text box, which was just set to the chosen file name.
+                PstStore = Session.Stores.AddPSTStore(mainForm.ga.Text, 1, string.Empty);
+                RootFolder = PstStore.IPMRootFolder;
+                if (PstStore.StoreKind == TxStoreKind.skPstAnsi) mainForm.ht.Text = StringTable.ls(163105423);
+                if (PstStore.StoreKind == TxStoreKind.skPstUnicode) mainForm.ht.Text = StringTable.ls(163105457);
+                mainForm.hv.Text = GetFileName(fileName);
+                LoadArgs mInstance = new LoadArgs();
+                mInstance.cu = mainForm.ga.Text;
+                mInstance.ct = this;
+                Application.DoEvents();
+                // Reading the store runs on its own thread so the form keeps painting; LoadPst
+                // hands the tree building back through Invoke when it is done.
+                Thread thread = new Thread(new ParameterizedThreadStart(this.LoadPst));
+                thread.Start(mInstance);
+                // The open action is re-enabled as soon as the thread starts, not when loading
+                // ends, so a second file can be opened while the first is still being read.
+                mainForm.hj.Enabled = true;
+            }
+            else
+            {
+                mainForm.hj.Enabled = true;
+            }
+        }
+        catch (Exception)
+        {
+            MessageBox.Show(StringTable.ls(163105444) + mainForm.ga.Text + StringTable.ls(163106134), StringTable.ls(163106079), MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+    }
+
+    private string GetFileName(string path)
+    {
+        int index = 0;
+        // Takes the text after the last separator; if none is found, LastIndexOf gives -1 and the
+        // whole path is kept.
+        index = path.LastIndexOf(StringTable.ls(163106054));
+        string name = path.Substring(index + 1);
+        name = name.Trim();
+        return (name);
+    }
+
+    /// <summary>
+    /// Runs on the worker thread. Any failure is swallowed, so the tree simply never appears if
+    /// loading throws.
+    /// </summary>
+    private void LoadPst(object mInstance)
+    {
+        try
+        {
+            LoadArgs open = (LoadArgs)mInstance;
+            exporter = new PstExporter(open.ct);
+            exporter.lb(open.cu);
+            mainForm.Invoke(new UpdateTreeDelegate(this.ShowLoadedTree));
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    private void ShowLoadedTree()
+    {
+        try
+        {
+            Application.DoEvents();
+            string storeName = exporter.lb();
+            TotalItems = exporter.ma();
+            SizeMb = exporter.ly(mainForm.ga.Text);
+            // Converts bytes to megabytes; 5242880 bytes shows as 5 in the format used.
+            SizeMb = SizeMb / 1048576f;
+
+            TreeNode node = new TreeNode(storeName + StringTable.ls(163106110) + SizeMb.ToString(StringTable.ls(163106089)) + StringTable.ls(163106085) + RootFolder.Folders.Count + StringTable.ls(163106262));
+            node.ImageIndex = 0;
+            node.SelectedImageIndex = 0;
+            mainForm.gl.Nodes.Add(node);
+
+            AddFolderNodes(PstStore.IPMRootFolder, node, false);
+            node.Expand();
+            mainForm.hr.Text = SizeMb.ToString(StringTable.ls(163106089)) + StringTable.ls(163106254);
+            mainForm.hw.Text = TotalItems.ToString();
+            mainForm.he.Value = 0;
+            mainForm.he.Visible = false;
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    private void AddFolderNodes(RDOFolder oRdo1_IPMRootFolder, TreeNode parentNode, bool nested)
+    {
+        try
+        {
+            foreach (RDOFolder rDOFolder in oRdo1_IPMRootFolder.Folders)
+            {
+                // Only top-level folders advance the counter; the recursive calls pass nested =
+                // true so subfolders do not count twice.
+                if (!nested)
+                {
+                    folderCounter = folderCounter + 1;
+                    // The bar's percent counts top-level folders against TotalItems, the item
+                    // count, so it usually stays well below 100; for example 5 folders out of 200
+                    // items gives 2.
+                    float prosent = (float)folderCounter / (float)TotalItems * 100;
+                    Percent = (int)prosent;
+                }
+                TreeNode childNode = new TreeNode(rDOFolder.Name + StringTable.ls(163106110) + rDOFolder.Items.Count + StringTable.ls(163106262));
+                // A folder with no items gets a regular-style font, which lets empty folders look
+                // different from the tree's own font.
+                if (rDOFolder.Items.Count == 0)
+                {
+                    System.Drawing.Font font = new System.Drawing.Font(mainForm.gl.Font, System.Drawing.FontStyle.Regular);
+                    childNode.NodeFont = font;
+                }
+                childNode.ImageIndex = 1;
+                childNode.SelectedImageIndex = 1;
+                parentNode.Nodes.Add(childNode);
+                if (rDOFolder.Folders.Count > 0)
+                {
+                    AddFolderNodes(rDOFolder, childNode, true);
+                }
+                Application.DoEvents();
+            }
+ 
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    internal void EnableActions()
+    {
+        mainForm.hg.SelectedIndex = 1;
+        mainForm.hd.Enabled = true;
+        mainForm.hb.Enabled = true;
+        mainForm.hc.Enabled = true;
+    }
+
+
+    internal void RunExport(string target)
+    {
+        try
+        {
+            ItemBytes = 0;
+            Percent = 0;
+            CurrentItem = string.Empty;
+            ItemPath = string.Empty;
+            TargetPath = target;
+            mainForm.Invoke(new PanelVisibilityDelegate(this.HidePanels));
+            mainForm.Invoke(new ControlStateDelegate(this.DisableControls));
+            mainForm.Invoke(new ControlToggleDelegate(this.ShowProgressControls));
+            mainForm.Invoke(new ControlToggleDelegate(this.ShowCancelControls));
+            mainForm.Invoke(new ClearInfoDelegate(this.ClearInfoLabels));
+            long size;
+            // The three options are tested one after another, not as alternatives, so if more than
+            // one were checked each chosen split would run in turn.
+            if (mainForm.hb.Checked)
+            {
+                mainForm.Invoke(new ReadSizeDelegate(this.ReadSplitSizeKb));
+                // The box holds kilobytes; 500 typed becomes 512000 bytes. The read goes through
+                // Invoke because this method runs off the UI thread and the text box belongs to
+                // the form.
+                size = SplitSizeKb * 1024;
+                mainForm.Invoke(new TreeResetDelegate(this.ResetSelectedTree));
+                exporter.lb(target, size);
+            }
+            if (mainForm.hd.Checked)
+            {
+                mainForm.Invoke(new ReadSizeDelegate(this.ReadChunkSizeKb));
+                size = SplitSizeKb * 1024;
+                mainForm.Invoke(new TreeResetDelegate(this.ResetSelectedTree));
+                exporter.lc(target, size);
+            }
+            if (mainForm.hc.Checked)
+            {
+                Percent = 0;
+                int count = MarkedNames.Count;
+                int index = 0;
+                string name = string.Empty;
+                // The per-folder split always uses 1048576 bytes, 1 MB, and ignores the size
+                // boxes.
+                size = 1048576;
+                // With nothing marked the run stops here, after the panels were hidden and
+                // controls disabled above, so ResetControls and the tab switch must run before
+                // returning or the form stays locked.
+                if (MarkedNames.Count == 0)
+                {
+                    mainForm.Invoke(new MessageDelegate(this.ShowResultMessage), new object[]
+				    {
+						    StringTable.ls(163106299),
+						    StringTable.ls(163106197)
+				    });
+                    mainForm.Invoke(new ControlStateDelegate(this.ResetControls));
+                    mainForm.Invoke(new TreeResetDelegate(this.ShowFirstTab));
+                    return;
+                }
+                mainForm.Invoke(new TreeResetDelegate(this.ResetSelectedTree));
+                mainForm.Invoke(new FolderTreeDelegate(this.DisableFolderTree));
+
+                // Each marked name gets its own export call, and progress is the share of entries
+                // handled so far; with 4 entries the bar reads 25, 50, 75 and 100.
+                foreach (Object s in this.MarkedNames)
+                {
+                    index++;
+                    name = s.ToString();
+                    if (name == StringTable.ls(163106179))
+                    {
+						// A marked entry equal to this special name switches to the size-based
+						// split over the whole store with a fixed 1 MB size, and the break skips
+						// every entry after it, so nothing else in the list is exported
+						// individually.
+						exporter.lc(target, size);
+						break;
+					}
+					exporter.lb(target, name, size);
+					float prosent = (float)index / (float)count * 100;
+					Percent = (int)prosent;
+					mainForm.Invoke(new ProgressValueDelegate(this.UpdateProgress), new object[]
+					{
+						Percent
+					});
+				}
+            }
+            // The result message, label refresh and control resets all go through Invoke, so the
+            // worker waits for each to finish before clearing the marked list at the end.
+            mainForm.Invoke(new ControlToggleDelegate(this.HideCancelControls));
+            mainForm.Invoke(new MessageDelegate(this.ShowResultMessage), new object[]
+			{
+				StringTable.ls(163106216),
+				StringTable.ls(163105876)
+			});
+            CurrentItem = string.Empty;
+            ItemBytes = 0;
+            ItemPath = string.Empty;
+            mainForm.Invoke(new EmptyDelegate(this.DoNothing));
+            mainForm.Invoke(new RefreshLabelsDelegate(this.RefreshItemLabels));
+            mainForm.Invoke(new ControlStateDelegate(this.ResetControls));
+            mainForm.Invoke(new ControlToggleDelegate(this.HideProgressControls));
+            mainForm.Invoke(new FolderTreeDelegate(this.EnableFolderTree));
+            MarkedNames.Clear();
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The kind string picks the dialog; for the warning kinds the text comes from the string table
+    /// and the message argument is ignored.
+    /// </summary>
+    public void ShowResultMessage(string message, string kind)
+    {
+        if (kind == StringTable.ls(163105876))
+        {
+            MessageBox.Show(mainForm, message, StringTable.ls(163106079), MessageBoxButtons.OK);
+        }
+        if (kind == StringTable.ls(163106197))
+        {
+            MessageBox.Show(mainForm, StringTable.ls(163106299), StringTable.ls(163106079), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        }
+        if (kind == StringTable.ls(163105861))
+        {
+            MessageBox.Show(mainForm, StringTable.ls(163105905), StringTable.ls(163106079), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        }
+    }
+
+    internal void ClearMarked()
+    {
+        MarkedNames.Clear();
+    }
+
+    public void SetCurrentItem(string folder, long size, string folder2nd)
+    {
+        CurrentItem = folder;
+        ItemBytes = size;
+        ItemPath = folder2nd;
+        mainForm.Invoke(new RefreshLabelsDelegate(this.RefreshItemLabels));
+    }
+
+    public void RefreshItemLabels()
+    {
+        mainForm.gv.Text = CurrentItem;
+        mainForm.gx.Text = ItemBytes.ToString() + StringTable.ls(163105827);
+        mainForm.ha.Text = ItemPath;
+    }
+
+    public void RequestShowPanels()
+    {
+        mainForm.Invoke(new PanelVisibilityDelegate(this.ShowPanels));
+    }
+
+    public void ShowPanels()
+    {
+        mainForm.hy.Visible = true;
+        mainForm.hz.Visible = true;
+        mainForm.ip.Visible = true;
+    }
+
+    public void RequestHidePanels()
+    {
+        mainForm.Invoke(new PanelVisibilityDelegate(this.HidePanels));
+    }
+
+    public void HidePanels()
+    {
+        mainForm.hy.Visible = false;
+        mainForm.hz.Visible = false;
+        mainForm.ip.Visible = false;
+    }
+
+    public void SetProgressText(long value, string folder)
+    {
+        mainForm.Invoke(new ProgressTextDelegate(this.UpdateProgressText), new object[]
+		{
+			value,
+			folder
+		});
+    }
+
+    public void UpdateProgressText(long value, string folder)
+    {
+        FolderNode.Text = folder + StringTable.ls(163106110) + value.ToString() + StringTable.ls(163106262);
+        mainForm.hz.Text = value.ToString();
+    }
+
+    /// <summary>
+    /// Safe to call from the worker thread: it hands the value to UpdateProgress on the UI thread.
+    /// A value outside the bar's range will throw there.
+    /// </summary>
+    public void SetProgress(int progress)
+    {
+        mainForm.Invoke(new ProgressValueDelegate(this.UpdateProgress), new object[]
+		{
+			progress
+		});
+    }
+
+    public void UpdateProgress(int progress)
+    {
+        mainForm.he.Value = progress;
+    }
+
+    /// <summary>
+    /// int.Parse throws on empty or non-numeric text; the caller's catch then ends the run
+    /// silently.
+    /// </summary>
+    public void ReadSplitSizeKb()
+    {
+        int result = int.Parse(mainForm.gt.Text);
+        SplitSizeKb = result;
+    }
+
+    public void ReadChunkSizeKb()
+    {
+        int result = int.Parse(mainForm.gq.Text);
+        SplitSizeKb = result;
+    }
+
+    public void ReadLimitKb()
+    {
+        int result = int.Parse(mainForm.gm.Text);
+        SplitSizeKb = result;
+    }
+
+    public void ClearInfoLabels()
+    {
+        mainForm.ih.Text = string.Empty;
+        mainForm.ij.Text = string.Empty;
+        mainForm.il.Text = string.Empty;
+    }
+
+    public void ResetControls()
+    {
+        mainForm.gx.Text = string.Empty;
+        mainForm.gb.Enabled = true;
+        mainForm.hf.Enabled = true;
+        mainForm.he.Value = 0;
+        mainForm.gt.Enabled = true;
+        mainForm.gq.Enabled = true;
+        mainForm.gm.Enabled = true;
+        mainForm.hb.Enabled = true;
+        mainForm.hd.Enabled = true;
+        mainForm.hc.Enabled = true;
+        mainForm.hj.Enabled = true;
+        mainForm.hp.Enabled = true;
+    }
+
+    public void DisableControls()
+    {
+        mainForm.ie.Visible = false;
+        mainForm.gb.Enabled = false;
+        mainForm.hf.Enabled = false;
+        mainForm.gt.Enabled = false;
+        mainForm.gq.Enabled = false;
+        mainForm.gm.Enabled = false;
+        mainForm.hj.Enabled = false;
+        mainForm.hp.Enabled = false;
+    }
+
+    public void ShowCancelControls()
+    {
+        mainForm.ic.Visible = true;
+        mainForm.ia.Visible = true;
+    }
+
+    public void HideCancelControls()
+    {
+        mainForm.ic.Visible = false;
+        mainForm.ia.Visible = false;
+    }
+
+    /// <summary>
+    /// gu is set visible twice; showing it once is enough.
+    /// </summary>
+    public void ShowProgressControls()
+    {
+        mainForm.gu.Visible = true;
+        mainForm.ib.Visible = true;
+        mainForm.he.Visible = true;
+        mainForm.gu.Visible = true;
+    }
+
+    public void HideProgressControls()
+    {
+        mainForm.ib.Visible = false;
+        mainForm.he.Visible = false;
+        mainForm.gu.Visible = false;
+    }
+
+    internal void AddMarkedItem(string id)
+    {
+        MarkedNames.Add(id);
+    }
+
+    /// <summary>
+    /// ArrayList.Remove drops only the first matching entry and does nothing if the name is absent.
+    /// </summary>
+    internal void RemoveMarkedItem(string id)
+    {
+        MarkedNames.Remove(id);
+
+    }
+
+    internal void EnableFolderTree()
+    {
+        mainForm.gl.Enabled = true;
+        mainForm.ie.Visible = true;
+    }
+
+    internal void DisableFolderTree()
+    {
+        mainForm.gl.Enabled = false;
+    }
+
+    /// <summary>
+    /// Clears the selected-folders tree and switches to the third tab before an export starts, so
+    /// the export can fill it fresh.
+    /// </summary>
+    internal void ResetSelectedTree()
+    {
+        mainForm.hp.Nodes.Clear();
+        mainForm.hg.SelectedIndex = 2;
+    }
+
+    internal void ShowFirstTab()
+    {
+        mainForm.hg.SelectedIndex = 1;
+    }
+
+    public void DoNothing()
+    {
+
+    }
+
+    /// <summary>
+    /// With level true a new top node is added to the selected-folders tree; otherwise the folder
+    /// goes under every existing top node whose text equals substring, so a missing match adds
+    /// nothing and duplicates add it more than once.
+    /// </summary>
+    public void AddRootNode(string folder, bool level, ArrayList table, long size, string substring)
+    {
+        string node1 = folder;
+        if (level)
+        {
+            PendingNode = new TreeNode(node1);
+            mainForm.Invoke(new AddNodeDelegate(this.AddTreeNode), new object[]
+            {
+                PendingNode
+            });
+        }
+        else
+        {
+            foreach (TreeNode current in mainForm.hp.Nodes)
+            {
+                if (current.Text == substring)
+                {
+                    mainForm.Invoke(new AddChildrenDelegate(this.AddChildNodes), new object[]
+                        {
+                        node1,
+                        current,
+                        table,
+                        size
+                        });
+                }
+            }
+        }
+    }
+
+    public void AddTreeNode(TreeNode oTreeNode)
+    {
+        Application.DoEvents();
+        mainForm.hp.Nodes.Add(oTreeNode);
+        oTreeNode.ImageIndex = 0;
+        oTreeNode.SelectedImageIndex = 0;
+    }
+
+    public void AddChildNodes(string folder, TreeNode parent, ArrayList table, long size)
+    {
+        Application.DoEvents();
+	    // FolderNode is kept as the last folder node added so UpdateProgressText can rewrite its
+	    // count later; calling that before any node is added would fail on null.
+	    FolderNode = new TreeNode(folder + StringTable.ls(163106110) + size + StringTable.ls(163106015));
+        parent.Nodes.Add(FolderNode);
+        parent.Expand();
+        if (table.Count > 0)
+        {
+            foreach (object current in table)
+            {
+                TreeNode treeNode = new TreeNode(current.ToString());
+                FolderNode.Nodes.Add(treeNode);
+                treeNode.ImageIndex = 1;
+                treeNode.SelectedImageIndex = 1;
+            }
+        }
+        FolderNode.ImageIndex = 1;
+        FolderNode.SelectedImageIndex = 1;
+    }
+
+    /// <summary>
+    /// Only one progress window may exist at a time: a second call while progressForm is set
+    /// returns at once, and CloseProgressForm clears the field so the next call can open one.
+    /// </summary>
+    internal void BeginExport(string subfolderdir, string folder, string order, bool table)
+    {
+        string text = string.Empty;
+        double num = 0.0;
+        int num2 = 0;
+        try
+        {
+            text = order + StringTable.ls(163106054) + subfolderdir + StringTable.ls(163106006);
+            if (progressForm == null)
+            {
+                progressForm = new ProgressForm(this);
+                mainForm.hg.Enabled = false;
+            }
+            else
+            {
+                return;
+            }
+            mainForm.ih.Text = subfolderdir + StringTable.ls(163106006);
+            num = exporter.ly(text);
+            // The size from the exporter is in bytes; dividing by 1048576 gives megabytes for the
+            // label.
+            num /= 1048576.0;
+            mainForm.ij.Text = num.ToString(StringTable.ls(163106089)) + StringTable.ls(163105987);
+            num2 = exporter.lz(text);
+            mainForm.il.Text = num2.ToString();
+            // When table is true the window is released at once without being shown, after only
+            // the labels are filled.
+            if (table)
+            {
+                CloseProgressForm();
+            }
+            else
+            {
+                Application.DoEvents();
+                progressForm.Show(mainForm);
+                exporter.lc(text, folder);
+
+                Application.DoEvents();
+
+		    }
+        }
+       catch (Exception)
+        {
+        }
+    }
+
+    public void CloseProgressForm()
+    {
+        progressForm = null;
+        mainForm.hg.Enabled = true;
+    }
+  
+    /// <summary>
+    /// Moves the nodes out of both main-form trees into the dialog, because a TreeNode can belong
+    /// to only one tree; the main trees stay empty after the dialog closes.
+    /// </summary>
+    public void ShowTreeDialog()
+    {
+        try
+        {
+            treeForm = new TreeForm(mainForm);
+            TreeNodeCollection nodes = mainForm.gl.Nodes;
+            // Count - 1 + 1 is simply Count, so the array fits every top-level node.
+            TreeNode[] mainNodes = new TreeNode[mainForm.gl.Nodes.Count - 1 + 1];
+            mainForm.gl.Nodes.CopyTo(mainNodes, 0);
+            mainForm.gl.Nodes.Clear();
+            treeForm.cz.Nodes.AddRange(mainNodes);
+            TreeNode[] selectedNodes = new TreeNode[mainForm.hp.Nodes.Count - 1 + 1];
+            mainForm.hp.Nodes.CopyTo(selectedNodes, 0);
+            mainForm.hp.Nodes.Clear();
+            treeForm.da.Nodes.AddRange(selectedNodes);
+            treeForm.ShowDialog(mainForm);
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    public void ConfigureItemGrid()
+    {
+        progressForm.bw.Columns.Clear();
+        progressForm.bw.Columns.Add(StringTable.ls(163106045), StringTable.ls(163106027));
+        progressForm.bw.Columns.Add(StringTable.ls(163106020), StringTable.ls(163105938));
+        progressForm.bw.Columns.Add(StringTable.ls(163105920), StringTable.ls(163105974));
+        progressForm.bw.Columns.Add(StringTable.ls(163105959), StringTable.ls(163106645));
+        progressForm.bw.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+    }
+
+    /// <summary>
+    /// Each row is added with its first cell, then the other cells are set by position, so position
+    /// must equal the row's index, with rows added in order starting at 0. The counter label shows
+    /// position + 1.
+    /// </summary>
+    public void AddItemRow(string name, string count, string msgclass, string size, int position)
+    {
+        int num = position + 1;
+        Application.DoEvents();
+        progressForm.bz.Text = num.ToString();
+        progressForm.bw.Rows.Add(new object[]
+		{
+			name
+		});
+        progressForm.bw.Rows[position].Cells[1].Value = count;
+        progressForm.bw.Rows[position].Cells[2].Value = msgclass;
+        progressForm.bw.Rows[position].Cells[3].Value = size + StringTable.ls(163106638);
+        Application.DoEvents();
+    }
+
+    public void ConfigureFolderGrid()
+    {
+        progressForm.bw.Columns.Clear();
+        progressForm.bw.Columns.Add(StringTable.ls(163106680), StringTable.ls(163106669));
+        progressForm.bw.Columns.Add(StringTable.ls(163106588), StringTable.ls(163106575));
+        progressForm.bw.Columns.Add(StringTable.ls(163106609), StringTable.ls(163106595));
+        progressForm.bw.Columns.Add(StringTable.ls(163106771), StringTable.ls(163106754));
+        progressForm.bw.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+    }
+
+    public void AddSummaryRow(string attachment, string size, string from, string sent, int position)
+    {
+        int num = position + 1;
+        Application.DoEvents();
+        progressForm.bz.Text = num.ToString();
+        progressForm.bw.Rows.Add(new object[]
+		{
+			attachment
+		});
+        progressForm.bw.Rows[position].Cells[1].Value = size;
+        progressForm.bw.Rows[position].Cells[2].Value = from;
+        progressForm.bw.Rows[position].Cells[3].Value = sent;
+        Application.DoEvents();
+    }
+
+    public void ConfigureThreeColumnGrid()
+    {
+        progressForm.bw.Columns.Clear();
+        progressForm.bw.Columns.Add(StringTable.ls(163106803), StringTable.ls(163106785));
+        progressForm.bw.Columns.Add(StringTable.ls(163106714), StringTable.ls(163105938));
+        progressForm.bw.Columns.Add(StringTable.ls(163106701), StringTable.ls(163106751));
+        progressForm.bw.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+    }
+
+    public void AddSizedRow(string name, string count, string size1, int position)
+    {
+        int num = position + 1;
+        Application.DoEvents();
+        progressForm.bz.Text = num.ToString();
+        progressForm.bw.Rows.Add(new object[]
+		{
+			name
+		});
+        progressForm.bw.Rows[position].Cells[1].Value = count;
+        progressForm.bw.Rows[position].Cells[2].Value = size1;
+        Application.DoEvents();
+    }
+
+    public void ConfigureSizedGrid()
+    {
+        progressForm.bw.Columns.Clear();
+        progressForm.bw.Columns.Add(StringTable.ls(163106714), StringTable.ls(163105938));
+        progressForm.bw.Columns.Add(StringTable.ls(163106732), StringTable.ls(163106397));
+        progressForm.bw.Columns.Add(StringTable.ls(163106380), StringTable.ls(163106429));
+        progressForm.bw.Columns.Add(StringTable.ls(163106412), StringTable.ls(163106334));
+        progressForm.bw.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+    }
+
+    public void AddDetailRow(string folder, string subject, string from, string infolder, int position)
+    {
+        int num = position + 1;
+        Application.DoEvents();
+        progressForm.bz.Text = num.ToString();
+        progressForm.bw.Rows.Add(new object[]
+		{
+			folder
+		});
+        progressForm.bw.Rows[position].Cells[1].Value = subject;
+        progressForm.bw.Rows[position].Cells[2].Value = from;
+        progressForm.bw.Rows[position].Cells[3].Value = infolder;
+        Application.DoEvents();
+    }
+
+    public void ConfigureTwoColumnGrid()
+    {
+        progressForm.bw.Columns.Clear();
+        progressForm.bw.Columns.Add(StringTable.ls(163106714), StringTable.ls(163105938));
+        progressForm.bw.Columns.Add(StringTable.ls(163106319), StringTable.ls(163106353));
+        progressForm.bw.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+    }
+
+    public void AddShortRow(string folder, string criteria, int position)
+    {
+        int num = position + 1;
+        Application.DoEvents();
+        progressForm.bz.Text = num.ToString();
+        progressForm.bw.Rows.Add(new object[]
+		{
+			folder
+		});
+        progressForm.bw.Rows[position].Cells[1].Value = criteria;
+        Application.DoEvents();
+    }
+
+    public void ConfigureFiveColumnGrid()
+    {
+        progressForm.bw.Columns.Clear();
+        progressForm.bw.Columns.Add(StringTable.ls(163106714), StringTable.ls(163105938));
+        progressForm.bw.Columns.Add(StringTable.ls(163106341), StringTable.ls(163106517));
+        progressForm.bw.Columns.Add(StringTable.ls(163106496), StringTable.ls(163106547));
+        progressForm.bw.Columns.Add(StringTable.ls(163106528), StringTable.ls(163106451));
+        progressForm.bw.Columns.Add(StringTable.ls(163106488), StringTable.ls(163106476));
+        progressForm.bw.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.bw.Columns[4].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+    }
+
+    public void AddFullRow(string folder, string subject, string from, string sent, string when, int position)
+    {
+        int num = position + 1;
+        Application.DoEvents();
+        progressForm.bz.Text = num.ToString();
+        progressForm.bw.Rows.Add(new object[]
+		{
+			folder
+		});
+        progressForm.bw.Rows[position].Cells[1].Value = subject;
+        progressForm.bw.Rows[position].Cells[2].Value = from;
+        progressForm.bw.Rows[position].Cells[3].Value = sent + StringTable.ls(163103071);
+        progressForm.bw.Rows[position].Cells[4].Value = when;
+        Application.DoEvents();
+    }
+    
+    /// <summary>
+    /// If folder is in the list, the whole list is cleared and only folder is put back; if it is
+    /// absent the list is left unchanged.
+    /// </summary>
+    public void ToggleMarkedItem(string folder)
+    {
+        try
+        {
+            int num = 0;
+            string value = string.Empty;
+            foreach (object current in this.MarkedNames)
+            {
+                value = current.ToString();
+                if (folder == value)
+                {
+                    num = 1;
+                    this.MarkedNames.Clear();
+                    break;
+                }
+                else
+                {
+                    continue;
+                }
+            }
+            if (num == 1)
+            {
+                this.MarkedNames.Add(folder);
+            }
+        }
+        catch (Exception)
+        {
+        }
+    }
+}
