@@ -81,19 +81,19 @@ public sealed class PstLoader
             fileName = mainForm.fz.FileName;
 
             // An empty result from the dialog is accepted only when no file was loaded before; in
-            // that case the open action stays disabled and nothing is reset further. If a file is
+            // that case the open action is enabled again and nothing is reset further. If a file is
             // already showing, cancelling falls to the else branch and leaves that file in place.
             if (!fileName.Equals(string.Empty) || mainForm.ga.Text.Equals(string.Empty))
             {
                 if (fileName.Equals(string.Empty))
                 {
-                    mainForm.hj.Enabled = false;
+                    mainForm.hj.Enabled = true;
                     return;
                 }
                 MarkedNames.Clear();
                 Application.DoEvents();
                 mainForm.ga.Text = fileName;
-                mainForm.gl.Nodes.Clear();
+                mainForm.FileSpltr.Nodes.Clear();
                 mainForm.he.Visible = true;
                 Application.DoEvents();
                 //Open Session
@@ -108,8 +108,8 @@ public sealed class PstLoader
                 if (PstStore.StoreKind == TxStoreKind.skPstUnicode) mainForm.ht.Text = StringTable.ls(163105457);
                 mainForm.hv.Text = GetFileName(fileName);
                 LoadArgs mInstance = new LoadArgs();
-                mInstance.cu = mainForm.ga.Text;
-                mInstance.ct = this;
+                mInstance.Title = mainForm.ga.Text;
+                mInstance.Owner = this;
                 Application.DoEvents();
                 // Reading the store runs on its own thread so the form keeps painting; LoadPst
                 // hands the tree building back through Invoke when it is done.
@@ -150,8 +150,8 @@ public sealed class PstLoader
         try
         {
             LoadArgs open = (LoadArgs)mInstance;
-            exporter = new PstExporter(open.ct);
-            exporter.lb(open.cu);
+            exporter = new PstExporter(open.Owner);
+            exporter.lb(open.Title);
             mainForm.Invoke(new UpdateTreeDelegate(this.ShowLoadedTree));
         }
         catch (Exception)
@@ -173,7 +173,7 @@ public sealed class PstLoader
             TreeNode node = new TreeNode(storeName + StringTable.ls(163106110) + SizeMb.ToString(StringTable.ls(163106089)) + StringTable.ls(163106085) + RootFolder.Folders.Count + StringTable.ls(163106262));
             node.ImageIndex = 0;
             node.SelectedImageIndex = 0;
-            mainForm.gl.Nodes.Add(node);
+            mainForm.FileSpltr.Nodes.Add(node);
 
             AddFolderNodes(PstStore.IPMRootFolder, node, false);
             node.Expand();
@@ -209,7 +209,7 @@ public sealed class PstLoader
                 // different from the tree's own font.
                 if (rDOFolder.Items.Count == 0)
                 {
-                    System.Drawing.Font font = new System.Drawing.Font(mainForm.gl.Font, System.Drawing.FontStyle.Regular);
+                    System.Drawing.Font font = new System.Drawing.Font(mainForm.FileSpltr.Font, System.Drawing.FontStyle.Regular);
                     childNode.NodeFont = font;
                 }
                 childNode.ImageIndex = 1;
@@ -482,7 +482,7 @@ public sealed class PstLoader
         mainForm.hd.Enabled = true;
         mainForm.hc.Enabled = true;
         mainForm.hj.Enabled = true;
-        mainForm.hp.Enabled = true;
+        mainForm.MyOptionsFreezer.Enabled = true;
     }
 
     public void DisableControls()
@@ -494,7 +494,7 @@ public sealed class PstLoader
         mainForm.gq.Enabled = false;
         mainForm.gm.Enabled = false;
         mainForm.hj.Enabled = false;
-        mainForm.hp.Enabled = false;
+        mainForm.MyOptionsFreezer.Enabled = false;
     }
 
     public void ShowCancelControls()
@@ -543,13 +543,13 @@ public sealed class PstLoader
 
     internal void EnableFolderTree()
     {
-        mainForm.gl.Enabled = true;
+        mainForm.FileSpltr.Enabled = true;
         mainForm.ie.Visible = true;
     }
 
     internal void DisableFolderTree()
     {
-        mainForm.gl.Enabled = false;
+        mainForm.FileSpltr.Enabled = false;
     }
 
     /// <summary>
@@ -558,7 +558,7 @@ public sealed class PstLoader
     /// </summary>
     internal void ResetSelectedTree()
     {
-        mainForm.hp.Nodes.Clear();
+        mainForm.MyOptionsFreezer.Nodes.Clear();
         mainForm.hg.SelectedIndex = 2;
     }
 
@@ -590,7 +590,7 @@ public sealed class PstLoader
         }
         else
         {
-            foreach (TreeNode current in mainForm.hp.Nodes)
+            foreach (TreeNode current in mainForm.MyOptionsFreezer.Nodes)
             {
                 if (current.Text == substring)
                 {
@@ -609,7 +609,7 @@ public sealed class PstLoader
     public void AddTreeNode(TreeNode oTreeNode)
     {
         Application.DoEvents();
-        mainForm.hp.Nodes.Add(oTreeNode);
+        mainForm.MyOptionsFreezer.Nodes.Add(oTreeNode);
         oTreeNode.ImageIndex = 0;
         oTreeNode.SelectedImageIndex = 0;
     }
@@ -701,16 +701,16 @@ public sealed class PstLoader
         try
         {
             treeForm = new TreeForm(mainForm);
-            TreeNodeCollection nodes = mainForm.gl.Nodes;
+            TreeNodeCollection nodes = mainForm.FileSpltr.Nodes;
             // Count - 1 + 1 is simply Count, so the array fits every top-level node.
-            TreeNode[] mainNodes = new TreeNode[mainForm.gl.Nodes.Count - 1 + 1];
-            mainForm.gl.Nodes.CopyTo(mainNodes, 0);
-            mainForm.gl.Nodes.Clear();
-            treeForm.cz.Nodes.AddRange(mainNodes);
-            TreeNode[] selectedNodes = new TreeNode[mainForm.hp.Nodes.Count - 1 + 1];
-            mainForm.hp.Nodes.CopyTo(selectedNodes, 0);
-            mainForm.hp.Nodes.Clear();
-            treeForm.da.Nodes.AddRange(selectedNodes);
+            TreeNode[] mainNodes = new TreeNode[mainForm.FileSpltr.Nodes.Count - 1 + 1];
+            mainForm.FileSpltr.Nodes.CopyTo(mainNodes, 0);
+            mainForm.FileSpltr.Nodes.Clear();
+            treeForm.LeftTree.Nodes.AddRange(mainNodes);
+            TreeNode[] selectedNodes = new TreeNode[mainForm.MyOptionsFreezer.Nodes.Count - 1 + 1];
+            mainForm.MyOptionsFreezer.Nodes.CopyTo(selectedNodes, 0);
+            mainForm.MyOptionsFreezer.Nodes.Clear();
+            treeForm.RightTree.Nodes.AddRange(selectedNodes);
             treeForm.ShowDialog(mainForm);
         }
         catch (Exception)
@@ -720,15 +720,15 @@ public sealed class PstLoader
 
     public void ConfigureItemGrid()
     {
-        progressForm.bw.Columns.Clear();
-        progressForm.bw.Columns.Add(StringTable.ls(163106045), StringTable.ls(163106027));
-        progressForm.bw.Columns.Add(StringTable.ls(163106020), StringTable.ls(163105938));
-        progressForm.bw.Columns.Add(StringTable.ls(163105920), StringTable.ls(163105974));
-        progressForm.bw.Columns.Add(StringTable.ls(163105959), StringTable.ls(163106645));
-        progressForm.bw.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns.Clear();
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106045), StringTable.ls(163106027));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106020), StringTable.ls(163105938));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163105920), StringTable.ls(163105974));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163105959), StringTable.ls(163106645));
+        progressForm.DataGrid.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
     }
 
     /// <summary>
@@ -740,148 +740,148 @@ public sealed class PstLoader
     {
         int num = position + 1;
         Application.DoEvents();
-        progressForm.bz.Text = num.ToString();
-        progressForm.bw.Rows.Add(new object[]
+        progressForm.FooterLabel.Text = num.ToString();
+        progressForm.DataGrid.Rows.Add(new object[]
 		{
 			name
 		});
-        progressForm.bw.Rows[position].Cells[1].Value = count;
-        progressForm.bw.Rows[position].Cells[2].Value = msgclass;
-        progressForm.bw.Rows[position].Cells[3].Value = size + StringTable.ls(163106638);
+        progressForm.DataGrid.Rows[position].Cells[1].Value = count;
+        progressForm.DataGrid.Rows[position].Cells[2].Value = msgclass;
+        progressForm.DataGrid.Rows[position].Cells[3].Value = size + StringTable.ls(163106638);
         Application.DoEvents();
     }
 
     public void ConfigureFolderGrid()
     {
-        progressForm.bw.Columns.Clear();
-        progressForm.bw.Columns.Add(StringTable.ls(163106680), StringTable.ls(163106669));
-        progressForm.bw.Columns.Add(StringTable.ls(163106588), StringTable.ls(163106575));
-        progressForm.bw.Columns.Add(StringTable.ls(163106609), StringTable.ls(163106595));
-        progressForm.bw.Columns.Add(StringTable.ls(163106771), StringTable.ls(163106754));
-        progressForm.bw.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns.Clear();
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106680), StringTable.ls(163106669));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106588), StringTable.ls(163106575));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106609), StringTable.ls(163106595));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106771), StringTable.ls(163106754));
+        progressForm.DataGrid.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
     }
 
     public void AddSummaryRow(string attachment, string size, string from, string sent, int position)
     {
         int num = position + 1;
         Application.DoEvents();
-        progressForm.bz.Text = num.ToString();
-        progressForm.bw.Rows.Add(new object[]
+        progressForm.FooterLabel.Text = num.ToString();
+        progressForm.DataGrid.Rows.Add(new object[]
 		{
 			attachment
 		});
-        progressForm.bw.Rows[position].Cells[1].Value = size;
-        progressForm.bw.Rows[position].Cells[2].Value = from;
-        progressForm.bw.Rows[position].Cells[3].Value = sent;
+        progressForm.DataGrid.Rows[position].Cells[1].Value = size;
+        progressForm.DataGrid.Rows[position].Cells[2].Value = from;
+        progressForm.DataGrid.Rows[position].Cells[3].Value = sent;
         Application.DoEvents();
     }
 
     public void ConfigureThreeColumnGrid()
     {
-        progressForm.bw.Columns.Clear();
-        progressForm.bw.Columns.Add(StringTable.ls(163106803), StringTable.ls(163106785));
-        progressForm.bw.Columns.Add(StringTable.ls(163106714), StringTable.ls(163105938));
-        progressForm.bw.Columns.Add(StringTable.ls(163106701), StringTable.ls(163106751));
-        progressForm.bw.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns.Clear();
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106803), StringTable.ls(163106785));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106714), StringTable.ls(163105938));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106701), StringTable.ls(163106751));
+        progressForm.DataGrid.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
     }
 
     public void AddSizedRow(string name, string count, string size1, int position)
     {
         int num = position + 1;
         Application.DoEvents();
-        progressForm.bz.Text = num.ToString();
-        progressForm.bw.Rows.Add(new object[]
+        progressForm.FooterLabel.Text = num.ToString();
+        progressForm.DataGrid.Rows.Add(new object[]
 		{
 			name
 		});
-        progressForm.bw.Rows[position].Cells[1].Value = count;
-        progressForm.bw.Rows[position].Cells[2].Value = size1;
+        progressForm.DataGrid.Rows[position].Cells[1].Value = count;
+        progressForm.DataGrid.Rows[position].Cells[2].Value = size1;
         Application.DoEvents();
     }
 
     public void ConfigureSizedGrid()
     {
-        progressForm.bw.Columns.Clear();
-        progressForm.bw.Columns.Add(StringTable.ls(163106714), StringTable.ls(163105938));
-        progressForm.bw.Columns.Add(StringTable.ls(163106732), StringTable.ls(163106397));
-        progressForm.bw.Columns.Add(StringTable.ls(163106380), StringTable.ls(163106429));
-        progressForm.bw.Columns.Add(StringTable.ls(163106412), StringTable.ls(163106334));
-        progressForm.bw.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns.Clear();
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106714), StringTable.ls(163105938));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106732), StringTable.ls(163106397));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106380), StringTable.ls(163106429));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106412), StringTable.ls(163106334));
+        progressForm.DataGrid.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
     }
 
     public void AddDetailRow(string folder, string subject, string from, string infolder, int position)
     {
         int num = position + 1;
         Application.DoEvents();
-        progressForm.bz.Text = num.ToString();
-        progressForm.bw.Rows.Add(new object[]
+        progressForm.FooterLabel.Text = num.ToString();
+        progressForm.DataGrid.Rows.Add(new object[]
 		{
 			folder
 		});
-        progressForm.bw.Rows[position].Cells[1].Value = subject;
-        progressForm.bw.Rows[position].Cells[2].Value = from;
-        progressForm.bw.Rows[position].Cells[3].Value = infolder;
+        progressForm.DataGrid.Rows[position].Cells[1].Value = subject;
+        progressForm.DataGrid.Rows[position].Cells[2].Value = from;
+        progressForm.DataGrid.Rows[position].Cells[3].Value = infolder;
         Application.DoEvents();
     }
 
     public void ConfigureTwoColumnGrid()
     {
-        progressForm.bw.Columns.Clear();
-        progressForm.bw.Columns.Add(StringTable.ls(163106714), StringTable.ls(163105938));
-        progressForm.bw.Columns.Add(StringTable.ls(163106319), StringTable.ls(163106353));
-        progressForm.bw.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns.Clear();
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106714), StringTable.ls(163105938));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106319), StringTable.ls(163106353));
+        progressForm.DataGrid.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
     }
 
     public void AddShortRow(string folder, string criteria, int position)
     {
         int num = position + 1;
         Application.DoEvents();
-        progressForm.bz.Text = num.ToString();
-        progressForm.bw.Rows.Add(new object[]
+        progressForm.FooterLabel.Text = num.ToString();
+        progressForm.DataGrid.Rows.Add(new object[]
 		{
 			folder
 		});
-        progressForm.bw.Rows[position].Cells[1].Value = criteria;
+        progressForm.DataGrid.Rows[position].Cells[1].Value = criteria;
         Application.DoEvents();
     }
 
     public void ConfigureFiveColumnGrid()
     {
-        progressForm.bw.Columns.Clear();
-        progressForm.bw.Columns.Add(StringTable.ls(163106714), StringTable.ls(163105938));
-        progressForm.bw.Columns.Add(StringTable.ls(163106341), StringTable.ls(163106517));
-        progressForm.bw.Columns.Add(StringTable.ls(163106496), StringTable.ls(163106547));
-        progressForm.bw.Columns.Add(StringTable.ls(163106528), StringTable.ls(163106451));
-        progressForm.bw.Columns.Add(StringTable.ls(163106488), StringTable.ls(163106476));
-        progressForm.bw.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-        progressForm.bw.Columns[4].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns.Clear();
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106714), StringTable.ls(163105938));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106341), StringTable.ls(163106517));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106496), StringTable.ls(163106547));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106528), StringTable.ls(163106451));
+        progressForm.DataGrid.Columns.Add(StringTable.ls(163106488), StringTable.ls(163106476));
+        progressForm.DataGrid.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+        progressForm.DataGrid.Columns[4].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
     }
 
     public void AddFullRow(string folder, string subject, string from, string sent, string when, int position)
     {
         int num = position + 1;
         Application.DoEvents();
-        progressForm.bz.Text = num.ToString();
-        progressForm.bw.Rows.Add(new object[]
+        progressForm.FooterLabel.Text = num.ToString();
+        progressForm.DataGrid.Rows.Add(new object[]
 		{
 			folder
 		});
-        progressForm.bw.Rows[position].Cells[1].Value = subject;
-        progressForm.bw.Rows[position].Cells[2].Value = from;
-        progressForm.bw.Rows[position].Cells[3].Value = sent + StringTable.ls(163103071);
-        progressForm.bw.Rows[position].Cells[4].Value = when;
+        progressForm.DataGrid.Rows[position].Cells[1].Value = subject;
+        progressForm.DataGrid.Rows[position].Cells[2].Value = from;
+        progressForm.DataGrid.Rows[position].Cells[3].Value = sent + StringTable.ls(163103071);
+        progressForm.DataGrid.Rows[position].Cells[4].Value = when;
         Application.DoEvents();
     }
     

@@ -26,12 +26,22 @@ internal sealed partial class BasicCommand : RegisteredItem
 {
     public BasicCommand(PstLoader parent) : base(parent)
     { }
+
+    public override void Execute()
+    {
+        this.Target.BrowseAndOpenPst();
+    }
 }
 
 internal sealed partial class AltCommand : RegisteredItem
 {
     public AltCommand(PstLoader parent) : base(parent)
     { }
+
+    public override void Execute()
+    {
+        this.Target.EnableActions();
+    }
 }
 
 internal sealed partial class TextCommand : RegisteredItem
@@ -41,5 +51,10 @@ internal sealed partial class TextCommand : RegisteredItem
     public TextCommand(PstLoader parent, string r_Text) : base(parent)
     {
         this.Text = r_Text;
+    }
+
+    public override void Execute()
+    {
+        this.Target.AddMarkedItem(this.Text);
     }
 }
