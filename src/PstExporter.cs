@@ -190,19 +190,24 @@ internal sealed class PstExporter
 
     /// <summary>
     /// Copies the folder's items, then its subfolders. A new file starts when the next item would
-    /// take the current one past the size; an item never waits for an empty file.
+    /// take the current one past the size; an item never waits for an empty file. The folder is
+    /// made in a file when its first item there is copied.
     /// </summary>
     private void CopyFolder(RDOFolder source, List<string> parentPath)
     {
         List<string> path = new List<string>(parentPath);
         path.Add(source.Name);
-        RDOFolder copy = StartFolder(source, path);
+        RDOFolder copy = null;
         int copied = 0;
         foreach (RDOMail item in source.Items)
         {
             if (fileBytes > 0 && fileBytes + item.Size > size)
             {
                 NewFile();
+                copy = null;
+            }
+            if (copy == null)
+            {
                 copy = StartFolder(source, path);
                 copied = 0;
             }
@@ -214,6 +219,8 @@ internal sealed class PstExporter
             loader.SetProgressText(copied, source.Name);
             loader.SetProgress(done * 100 / total);
         }
+        // A folder with no items is still made.
+        if (copy == null) StartFolder(source, path);
         foreach (RDOFolder child in source.Folders)
         {
             CopyFolder(child, path);

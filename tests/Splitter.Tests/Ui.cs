@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -40,23 +41,39 @@ internal static class Ui
     }
 
     /// <summary>
-    /// Answers the next modal dialog that opens over the main window: gives it the keyboard focus,
-    /// types the text if there is one, then presses the key (an xdotool key name such as Return).
+    /// Answers the next modal dialogs that open over the main window, one key each (an xdotool key
+    /// name such as Return): gives the dialog the keyboard focus, types the text into the first
+    /// one if there is any, then presses the key.
     /// </summary>
-    internal static void Answer(string key, string text = null)
+    internal static System.Windows.Forms.Timer Answer(params string[] keys)
     {
+        return Type(null, keys);
+    }
+
+    internal static System.Windows.Forms.Timer Type(string text, params string[] keys)
+    {
+        Queue<string> steps = new Queue<string>(keys);
+        Form answered = null;
         System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         timer.Interval = 200;
         timer.Tick += delegate
         {
-            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && !(f is TreeForm));
+            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && f != answered && !(f is TreeForm));
             if (dialog == null) return;
-            timer.Stop();
+            answered = dialog;
             Process.Start("xdotool", "windowfocus --sync " + dialog.Handle).WaitForExit();
             if (text != null) Process.Start("xdotool", "type --delay 5 \"" + text + "\"").WaitForExit();
-            Process.Start("xdotool", "key " + key);
+            text = null;
+            Process.Start("xdotool", "key " + steps.Dequeue()).WaitForExit();
+            if (steps.Count == 0) timer.Stop();
         };
         timer.Start();
+        return timer;
+    }
+
+    internal static string[] Texts(TreeNodeCollection nodes)
+    {
+        return nodes.Cast<TreeNode>().Select(node => node.Text).ToArray();
     }
 
     internal static void WaitFor(Func<bool> condition)
@@ -77,7 +94,7 @@ internal static class Ui
         File.WriteAllText(path, mailbox);
         MainForm form = new MainForm();
         form.Show();
-        Answer("Return", path);
+        Type(path, "Return");
         form.hj.PerformClick();
         WaitFor(() => form.hw.Text != string.Empty);
         return form;
