@@ -97,6 +97,7 @@ public sealed class PstLoader
                 mainForm.he.Visible = true;
                 Application.DoEvents();
                 //Open Session
+                if (Session != null) Session.Logoff();
                 Session = new RDOSessionClass();
                 // Logon with all nulls gives the Redemption session a default logon before the
                 // data file is attached as a store.
@@ -115,9 +116,8 @@ public sealed class PstLoader
                 // hands the tree building back through Invoke when it is done.
                 Thread thread = new Thread(new ParameterizedThreadStart(this.LoadPst));
                 thread.Start(mInstance);
-                // The open action is re-enabled as soon as the thread starts, not when loading
-                // ends, so a second file can be opened while the first is still being read.
-                mainForm.hj.Enabled = true;
+                // The open action is re-enabled when loading ends, in ShowLoadedTree or
+                // ShowLoadError, so no second file can be opened while the first is being read.
             }
             else
             {
@@ -126,8 +126,18 @@ public sealed class PstLoader
         }
         catch (Exception)
         {
-            MessageBox.Show(StringTable.ls(163105444) + mainForm.ga.Text + StringTable.ls(163106134), StringTable.ls(163106079), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            ShowLoadError();
         }
+    }
+
+    /// <summary>
+    /// Ends a load that failed: the bar goes, Open comes back, and the message names the file.
+    /// </summary>
+    private void ShowLoadError()
+    {
+        mainForm.he.Visible = false;
+        mainForm.hj.Enabled = true;
+        MessageBox.Show(StringTable.ls(163105444) + mainForm.ga.Text + StringTable.ls(163106134), StringTable.ls(163106079), MessageBoxButtons.OK, MessageBoxIcon.Error);
     }
 
     private string GetFileName(string path)
@@ -142,8 +152,8 @@ public sealed class PstLoader
     }
 
     /// <summary>
-    /// Runs on the worker thread. Any failure is swallowed, so the tree simply never appears if
-    /// loading throws.
+    /// Runs on the worker thread. A failure ends the load through ShowLoadError on the UI thread,
+    /// unless the window is already closed.
     /// </summary>
     private void LoadPst(object mInstance)
     {
@@ -156,6 +166,7 @@ public sealed class PstLoader
         }
         catch (Exception)
         {
+            if (!mainForm.IsDisposed) mainForm.Invoke(new UpdateTreeDelegate(this.ShowLoadError));
         }
     }
 
@@ -181,9 +192,11 @@ public sealed class PstLoader
             mainForm.hw.Text = TotalItems.ToString();
             mainForm.he.Value = 0;
             mainForm.he.Visible = false;
+            mainForm.hj.Enabled = true;
         }
         catch (Exception)
         {
+            ShowLoadError();
         }
     }
 
@@ -290,6 +303,9 @@ public sealed class PstLoader
 						    StringTable.ls(163106299),
 						    StringTable.ls(163106197)
 				    });
+                    mainForm.Invoke(new ControlToggleDelegate(this.HideCancelControls));
+                    mainForm.Invoke(new ControlToggleDelegate(this.HideProgressControls));
+                    mainForm.Invoke(new FolderTreeDelegate(this.EnableFolderTree));
                     mainForm.Invoke(new ControlStateDelegate(this.ResetControls));
                     mainForm.Invoke(new TreeResetDelegate(this.ShowFirstTab));
                     return;
@@ -339,8 +355,20 @@ public sealed class PstLoader
             mainForm.Invoke(new FolderTreeDelegate(this.EnableFolderTree));
             MarkedNames.Clear();
         }
-        catch (Exception)
+        catch (ThreadAbortException)
         {
+        }
+        catch (Exception ex)
+        {
+            // A run that fails, a size box that holds no number say, gives the window back as a
+            // finished run does and says why; a window already closed has nothing to give back.
+            if (mainForm.IsDisposed) return;
+            mainForm.Invoke(new PanelVisibilityDelegate(this.HidePanels));
+            mainForm.Invoke(new ControlToggleDelegate(this.HideCancelControls));
+            mainForm.Invoke(new ControlToggleDelegate(this.HideProgressControls));
+            mainForm.Invoke(new ControlStateDelegate(this.ResetControls));
+            mainForm.Invoke(new FolderTreeDelegate(this.EnableFolderTree));
+            mainForm.Invoke(new MessageDelegate(this.ShowResultMessage), new object[] { ex.GetBaseException().Message, StringTable.ls(163105876) });
         }
     }
 
@@ -441,8 +469,8 @@ public sealed class PstLoader
     }
 
     /// <summary>
-    /// int.Parse throws on empty or non-numeric text; the caller's catch then ends the run
-    /// silently.
+    /// int.Parse throws on empty or non-numeric text; the caller's catch then ends the run with
+    /// the error's message.
     /// </summary>
     public void ReadSplitSizeKb()
     {
@@ -683,6 +711,9 @@ public sealed class PstLoader
         }
        catch (Exception)
         {
+            // A window that failed before it showed is released here; one that shows releases
+            // itself when it closes.
+            if (progressForm != null && !progressForm.Visible) CloseProgressForm();
         }
     }
 
@@ -694,7 +725,7 @@ public sealed class PstLoader
   
     /// <summary>
     /// Moves the nodes out of both main-form trees into the dialog, because a TreeNode can belong
-    /// to only one tree; the main trees stay empty after the dialog closes.
+    /// to only one tree; the dialog gives them back when it closes.
     /// </summary>
     public void ShowTreeDialog()
     {
@@ -712,6 +743,7 @@ public sealed class PstLoader
             mainForm.MyOptionsFreezer.Nodes.Clear();
             treeForm.RightTree.Nodes.AddRange(selectedNodes);
             treeForm.ShowDialog(mainForm);
+            treeForm.Dispose();
         }
         catch (Exception)
         {

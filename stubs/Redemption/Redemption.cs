@@ -28,6 +28,11 @@ namespace Redemption
         public void Logon(object profileName, object password, object showDialog, object newSession, object parentWindowHandle, object noMailbox)
         {
         }
+
+        /// <summary>Nothing to release: a store reads its file whole and keeps no handle open.</summary>
+        public void Logoff()
+        {
+        }
     }
 
     public class RDOSessionClass : RDOSession

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -12,7 +13,7 @@ public class ResultTests
         using (MainForm form = Ui.Open(Ui.Sample))
         {
             form.gt.Text = "3";
-            SplitTests.Split(form, form.hb);
+            string target = SplitTests.Split(form, form.hb);
             TreeNode file = form.MyOptionsFreezer.Nodes[3];
 
             form.MyOptionsFreezer.SelectedNode = form.MyOptionsFreezer.Nodes[0];
@@ -29,6 +30,11 @@ public class ResultTests
             Assert.Equal("1", details.FooterLabel.Text);
             Assert.Equal(new object[] { "Sent", "e", "Ann", "1" + StringTable.ls(163103071) }, Cells(details, 4));
             details.Close();
+
+            // A file that is gone: the tabs stay usable.
+            File.Delete(Path.Combine(target, StringTable.ls(163106054) + "sample_1" + StringTable.ls(163106006)));
+            form.MyOptionsFreezer.SelectedNode = form.MyOptionsFreezer.Nodes[0];
+            Assert.True(form.hg.Enabled);
         }
     }
 

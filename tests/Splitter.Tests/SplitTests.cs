@@ -98,6 +98,17 @@ public class SplitTests
             Split(form, form.hc);
             Assert.Empty(form.MyOptionsFreezer.Nodes);
             Assert.Empty(Directory.GetFiles(target));
+
+            // A size that is no number: its message, then the window is usable again.
+            form.gt.Text = "abc";
+            form.hg.SelectedIndex = 1;
+            form.hb.Checked = true;
+            answers = Ui.Answer("Return", "Return");
+            form.hf.PerformClick();
+            Ui.WaitFor(() => !answers.Enabled && form.hf.Enabled);
+            Assert.True(form.hf.Enabled && form.gt.Enabled && form.hj.Enabled);
+            Assert.False(form.ic.Visible || form.he.Visible);
+            Assert.Empty(Directory.GetFiles(target));
         }
     }
 

@@ -96,6 +96,7 @@ internal static class Ui
         form.Show();
         Type(path, "Return");
         form.hj.PerformClick();
+        Assert.False(form.hj.Enabled, "Open is off while the file loads");
         WaitFor(() => form.hw.Text != string.Empty);
         return form;
     }
