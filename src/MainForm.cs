@@ -123,9 +123,7 @@ public sealed class MainForm : System.Windows.Forms.Form
     {
         splitThread.Abort();
         loader.ResetControls();
-        loader.HideCancelControls();
-        loader.HideProgressControls();
-        loader.EnableFolderTree();
+        loader.EndRunEarly();
     }
 
     private void ie_Click(object sender, EventArgs e)

@@ -303,9 +303,7 @@ public sealed class PstLoader
 						    StringTable.ls(163106299),
 						    StringTable.ls(163106197)
 				    });
-                    mainForm.Invoke(new ControlToggleDelegate(this.HideCancelControls));
-                    mainForm.Invoke(new ControlToggleDelegate(this.HideProgressControls));
-                    mainForm.Invoke(new FolderTreeDelegate(this.EnableFolderTree));
+                    mainForm.Invoke(new ControlToggleDelegate(this.EndRunEarly));
                     mainForm.Invoke(new ControlStateDelegate(this.ResetControls));
                     mainForm.Invoke(new TreeResetDelegate(this.ShowFirstTab));
                     return;
@@ -364,10 +362,8 @@ public sealed class PstLoader
             // finished run does and says why; a window already closed has nothing to give back.
             if (mainForm.IsDisposed) return;
             mainForm.Invoke(new PanelVisibilityDelegate(this.HidePanels));
-            mainForm.Invoke(new ControlToggleDelegate(this.HideCancelControls));
-            mainForm.Invoke(new ControlToggleDelegate(this.HideProgressControls));
+            mainForm.Invoke(new ControlToggleDelegate(this.EndRunEarly));
             mainForm.Invoke(new ControlStateDelegate(this.ResetControls));
-            mainForm.Invoke(new FolderTreeDelegate(this.EnableFolderTree));
             mainForm.Invoke(new MessageDelegate(this.ShowResultMessage), new object[] { ex.GetBaseException().Message, StringTable.ls(163105876) });
         }
     }
@@ -553,6 +549,17 @@ public sealed class PstLoader
         mainForm.ib.Visible = false;
         mainForm.he.Visible = false;
         mainForm.gu.Visible = false;
+    }
+
+    /// <summary>
+    /// Hides what a run shows while it works and gives the folder tree back, for a run that ends
+    /// before its last step: cancelled, with nothing marked, or failed.
+    /// </summary>
+    public void EndRunEarly()
+    {
+        HideCancelControls();
+        HideProgressControls();
+        EnableFolderTree();
     }
 
     internal void AddMarkedItem(string id)
