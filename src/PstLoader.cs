@@ -73,28 +73,28 @@ public sealed class PstLoader
             SizeMb = 0;
             // The counters are static or shared across loads, so they are zeroed before each new
             // file; otherwise progress would carry over from the previous file.
-            mainForm.hj.Enabled = false;
+            mainForm.OpenButton.Enabled = false;
 
-            mainForm.fz.Filter = StringTable.ls(163105505);
-            mainForm.fz.FileName = string.Empty;
-            mainForm.fz.ShowDialog();
-            fileName = mainForm.fz.FileName;
+            mainForm.SourceFileDialog.Filter = StringTable.ls(163105505);
+            mainForm.SourceFileDialog.FileName = string.Empty;
+            mainForm.SourceFileDialog.ShowDialog();
+            fileName = mainForm.SourceFileDialog.FileName;
 
             // An empty result from the dialog is accepted only when no file was loaded before; in
             // that case the open action is enabled again and nothing is reset further. If a file is
             // already showing, cancelling falls to the else branch and leaves that file in place.
-            if (!fileName.Equals(string.Empty) || mainForm.ga.Text.Equals(string.Empty))
+            if (!fileName.Equals(string.Empty) || mainForm.FileNameBox.Text.Equals(string.Empty))
             {
                 if (fileName.Equals(string.Empty))
                 {
-                    mainForm.hj.Enabled = true;
+                    mainForm.OpenButton.Enabled = true;
                     return;
                 }
                 MarkedNames.Clear();
                 Application.DoEvents();
-                mainForm.ga.Text = fileName;
-                mainForm.FileSpltr.Nodes.Clear();
-                mainForm.he.Visible = true;
+                mainForm.FileNameBox.Text = fileName;
+                mainForm.FolderTree.Nodes.Clear();
+                mainForm.ProgressBar.Visible = true;
                 Application.DoEvents();
                 //Open Session
                 if (Session != null) Session.Logoff();
@@ -103,13 +103,13 @@ public sealed class PstLoader
                 // data file is attached as a store.
                 Session.Logon(null, null, null, null, null, null);
                 // The path comes from the text box, which was just set to the chosen file name.
-                PstStore = Session.Stores.AddPSTStore(mainForm.ga.Text, 1, string.Empty);
+                PstStore = Session.Stores.AddPSTStore(mainForm.FileNameBox.Text, 1, string.Empty);
                 RootFolder = PstStore.IPMRootFolder;
-                if (PstStore.StoreKind == TxStoreKind.skPstAnsi) mainForm.ht.Text = StringTable.ls(163105423);
-                if (PstStore.StoreKind == TxStoreKind.skPstUnicode) mainForm.ht.Text = StringTable.ls(163105457);
-                mainForm.hv.Text = GetFileName(fileName);
+                if (PstStore.StoreKind == TxStoreKind.skPstAnsi) mainForm.KindLabel.Text = StringTable.ls(163105423);
+                if (PstStore.StoreKind == TxStoreKind.skPstUnicode) mainForm.KindLabel.Text = StringTable.ls(163105457);
+                mainForm.NameLabel.Text = GetFileName(fileName);
                 LoadArgs mInstance = new LoadArgs();
-                mInstance.Title = mainForm.ga.Text;
+                mInstance.Title = mainForm.FileNameBox.Text;
                 mInstance.Owner = this;
                 Application.DoEvents();
                 // Reading the store runs on its own thread so the form keeps painting; LoadPst
@@ -121,7 +121,7 @@ public sealed class PstLoader
             }
             else
             {
-                mainForm.hj.Enabled = true;
+                mainForm.OpenButton.Enabled = true;
             }
         }
         catch (Exception)
@@ -135,9 +135,9 @@ public sealed class PstLoader
     /// </summary>
     private void ShowLoadError()
     {
-        mainForm.he.Visible = false;
-        mainForm.hj.Enabled = true;
-        MessageBox.Show(StringTable.ls(163105444) + mainForm.ga.Text + StringTable.ls(163106134), StringTable.ls(163106079), MessageBoxButtons.OK, MessageBoxIcon.Error);
+        mainForm.ProgressBar.Visible = false;
+        mainForm.OpenButton.Enabled = true;
+        MessageBox.Show(StringTable.ls(163105444) + mainForm.FileNameBox.Text + StringTable.ls(163106134), StringTable.ls(163106079), MessageBoxButtons.OK, MessageBoxIcon.Error);
     }
 
     private string GetFileName(string path)
@@ -177,22 +177,22 @@ public sealed class PstLoader
             Application.DoEvents();
             string storeName = exporter.lb();
             TotalItems = exporter.ma();
-            SizeMb = exporter.ly(mainForm.ga.Text);
+            SizeMb = exporter.ly(mainForm.FileNameBox.Text);
             // Converts bytes to megabytes; 5242880 bytes shows as 5 in the format used.
             SizeMb = SizeMb / 1048576f;
 
             TreeNode node = new TreeNode(storeName + StringTable.ls(163106110) + SizeMb.ToString(StringTable.ls(163106089)) + StringTable.ls(163106085) + RootFolder.Folders.Count + StringTable.ls(163106262));
             node.ImageIndex = 0;
             node.SelectedImageIndex = 0;
-            mainForm.FileSpltr.Nodes.Add(node);
+            mainForm.FolderTree.Nodes.Add(node);
 
             AddFolderNodes(PstStore.IPMRootFolder, node, false);
             node.Expand();
-            mainForm.hr.Text = SizeMb.ToString(StringTable.ls(163106089)) + StringTable.ls(163106254);
-            mainForm.hw.Text = TotalItems.ToString();
-            mainForm.he.Value = 0;
-            mainForm.he.Visible = false;
-            mainForm.hj.Enabled = true;
+            mainForm.SizeLabel.Text = SizeMb.ToString(StringTable.ls(163106089)) + StringTable.ls(163106254);
+            mainForm.ItemsLabel.Text = TotalItems.ToString();
+            mainForm.ProgressBar.Value = 0;
+            mainForm.ProgressBar.Visible = false;
+            mainForm.OpenButton.Enabled = true;
         }
         catch (Exception)
         {
@@ -222,7 +222,7 @@ public sealed class PstLoader
                 // different from the tree's own font.
                 if (rDOFolder.Items.Count == 0)
                 {
-                    System.Drawing.Font font = new System.Drawing.Font(mainForm.FileSpltr.Font, System.Drawing.FontStyle.Regular);
+                    System.Drawing.Font font = new System.Drawing.Font(mainForm.FolderTree.Font, System.Drawing.FontStyle.Regular);
                     childNode.NodeFont = font;
                 }
                 childNode.ImageIndex = 1;
@@ -243,10 +243,10 @@ public sealed class PstLoader
 
     internal void EnableActions()
     {
-        mainForm.hg.SelectedIndex = 1;
-        mainForm.hd.Enabled = true;
-        mainForm.hb.Enabled = true;
-        mainForm.hc.Enabled = true;
+        mainForm.Tabs.SelectedIndex = 1;
+        mainForm.EachFolderOption.Enabled = true;
+        mainForm.WholeFileOption.Enabled = true;
+        mainForm.MarkedFoldersOption.Enabled = true;
     }
 
 
@@ -267,7 +267,7 @@ public sealed class PstLoader
             long size;
             // The three options are tested one after another, not as alternatives, so if more than
             // one were checked each chosen split would run in turn.
-            if (mainForm.hb.Checked)
+            if (mainForm.WholeFileOption.Checked)
             {
                 mainForm.Invoke(new ReadSizeDelegate(this.ReadSplitSizeKb));
                 // The box holds kilobytes; 500 typed becomes 512000 bytes. The read goes through
@@ -277,14 +277,14 @@ public sealed class PstLoader
                 mainForm.Invoke(new TreeResetDelegate(this.ResetSelectedTree));
                 exporter.lb(target, size);
             }
-            if (mainForm.hd.Checked)
+            if (mainForm.EachFolderOption.Checked)
             {
                 mainForm.Invoke(new ReadSizeDelegate(this.ReadChunkSizeKb));
                 size = SplitSizeKb * 1024;
                 mainForm.Invoke(new TreeResetDelegate(this.ResetSelectedTree));
                 exporter.lc(target, size);
             }
-            if (mainForm.hc.Checked)
+            if (mainForm.MarkedFoldersOption.Checked)
             {
                 Percent = 0;
                 int count = MarkedNames.Count;
@@ -403,9 +403,9 @@ public sealed class PstLoader
 
     public void RefreshItemLabels()
     {
-        mainForm.gv.Text = CurrentItem;
-        mainForm.gx.Text = ItemBytes.ToString() + StringTable.ls(163105827);
-        mainForm.ha.Text = ItemPath;
+        mainForm.ItemLabel.Text = CurrentItem;
+        mainForm.ItemSizeLabel.Text = ItemBytes.ToString() + StringTable.ls(163105827);
+        mainForm.ItemFolderLabel.Text = ItemPath;
     }
 
     public void RequestShowPanels()
@@ -415,9 +415,9 @@ public sealed class PstLoader
 
     public void ShowPanels()
     {
-        mainForm.hy.Visible = true;
-        mainForm.hz.Visible = true;
-        mainForm.ip.Visible = true;
+        mainForm.CopiedLabel.Visible = true;
+        mainForm.CopiedCountLabel.Visible = true;
+        mainForm.CopiedItemsLabel.Visible = true;
     }
 
     public void RequestHidePanels()
@@ -427,9 +427,9 @@ public sealed class PstLoader
 
     public void HidePanels()
     {
-        mainForm.hy.Visible = false;
-        mainForm.hz.Visible = false;
-        mainForm.ip.Visible = false;
+        mainForm.CopiedLabel.Visible = false;
+        mainForm.CopiedCountLabel.Visible = false;
+        mainForm.CopiedItemsLabel.Visible = false;
     }
 
     public void SetProgressText(long value, string folder)
@@ -444,7 +444,7 @@ public sealed class PstLoader
     public void UpdateProgressText(long value, string folder)
     {
         FolderNode.Text = folder + StringTable.ls(163106110) + value.ToString() + StringTable.ls(163106262);
-        mainForm.hz.Text = value.ToString();
+        mainForm.CopiedCountLabel.Text = value.ToString();
     }
 
     /// <summary>
@@ -461,7 +461,7 @@ public sealed class PstLoader
 
     public void UpdateProgress(int progress)
     {
-        mainForm.he.Value = progress;
+        mainForm.ProgressBar.Value = progress;
     }
 
     /// <summary>
@@ -470,85 +470,85 @@ public sealed class PstLoader
     /// </summary>
     public void ReadSplitSizeKb()
     {
-        int result = int.Parse(mainForm.gt.Text);
+        int result = int.Parse(mainForm.WholeFileSizeBox.Text);
         SplitSizeKb = result;
     }
 
     public void ReadChunkSizeKb()
     {
-        int result = int.Parse(mainForm.gq.Text);
+        int result = int.Parse(mainForm.EachFolderSizeBox.Text);
         SplitSizeKb = result;
     }
 
     public void ReadLimitKb()
     {
-        int result = int.Parse(mainForm.gm.Text);
+        int result = int.Parse(mainForm.LimitBox.Text);
         SplitSizeKb = result;
     }
 
     public void ClearInfoLabels()
     {
-        mainForm.ih.Text = string.Empty;
-        mainForm.ij.Text = string.Empty;
-        mainForm.il.Text = string.Empty;
+        mainForm.ResultFileLabel.Text = string.Empty;
+        mainForm.ResultSizeLabel.Text = string.Empty;
+        mainForm.ResultItemsLabel.Text = string.Empty;
     }
 
     public void ResetControls()
     {
-        mainForm.gx.Text = string.Empty;
-        mainForm.gb.Enabled = true;
-        mainForm.hf.Enabled = true;
-        mainForm.he.Value = 0;
-        mainForm.gt.Enabled = true;
-        mainForm.gq.Enabled = true;
-        mainForm.gm.Enabled = true;
-        mainForm.hb.Enabled = true;
-        mainForm.hd.Enabled = true;
-        mainForm.hc.Enabled = true;
-        mainForm.hj.Enabled = true;
-        mainForm.MyOptionsFreezer.Enabled = true;
+        mainForm.ItemSizeLabel.Text = string.Empty;
+        mainForm.NextButton.Enabled = true;
+        mainForm.SplitButton.Enabled = true;
+        mainForm.ProgressBar.Value = 0;
+        mainForm.WholeFileSizeBox.Enabled = true;
+        mainForm.EachFolderSizeBox.Enabled = true;
+        mainForm.LimitBox.Enabled = true;
+        mainForm.WholeFileOption.Enabled = true;
+        mainForm.EachFolderOption.Enabled = true;
+        mainForm.MarkedFoldersOption.Enabled = true;
+        mainForm.OpenButton.Enabled = true;
+        mainForm.ResultTree.Enabled = true;
     }
 
     public void DisableControls()
     {
-        mainForm.ie.Visible = false;
-        mainForm.gb.Enabled = false;
-        mainForm.hf.Enabled = false;
-        mainForm.gt.Enabled = false;
-        mainForm.gq.Enabled = false;
-        mainForm.gm.Enabled = false;
-        mainForm.hj.Enabled = false;
-        mainForm.MyOptionsFreezer.Enabled = false;
+        mainForm.FoldersBesideButton.Visible = false;
+        mainForm.NextButton.Enabled = false;
+        mainForm.SplitButton.Enabled = false;
+        mainForm.WholeFileSizeBox.Enabled = false;
+        mainForm.EachFolderSizeBox.Enabled = false;
+        mainForm.LimitBox.Enabled = false;
+        mainForm.OpenButton.Enabled = false;
+        mainForm.ResultTree.Enabled = false;
     }
 
     public void ShowCancelControls()
     {
-        mainForm.ic.Visible = true;
-        mainForm.ia.Visible = true;
+        mainForm.CancelSplitButton.Visible = true;
+        mainForm.SplittingLabel.Visible = true;
     }
 
     public void HideCancelControls()
     {
-        mainForm.ic.Visible = false;
-        mainForm.ia.Visible = false;
+        mainForm.CancelSplitButton.Visible = false;
+        mainForm.SplittingLabel.Visible = false;
     }
 
     /// <summary>
-    /// gu is set visible twice; showing it once is enough.
+    /// WorkingLabel is set visible twice; showing it once is enough.
     /// </summary>
     public void ShowProgressControls()
     {
-        mainForm.gu.Visible = true;
-        mainForm.ib.Visible = true;
-        mainForm.he.Visible = true;
-        mainForm.gu.Visible = true;
+        mainForm.WorkingLabel.Visible = true;
+        mainForm.WaitLabel.Visible = true;
+        mainForm.ProgressBar.Visible = true;
+        mainForm.WorkingLabel.Visible = true;
     }
 
     public void HideProgressControls()
     {
-        mainForm.ib.Visible = false;
-        mainForm.he.Visible = false;
-        mainForm.gu.Visible = false;
+        mainForm.WaitLabel.Visible = false;
+        mainForm.ProgressBar.Visible = false;
+        mainForm.WorkingLabel.Visible = false;
     }
 
     /// <summary>
@@ -578,13 +578,13 @@ public sealed class PstLoader
 
     internal void EnableFolderTree()
     {
-        mainForm.FileSpltr.Enabled = true;
-        mainForm.ie.Visible = true;
+        mainForm.FolderTree.Enabled = true;
+        mainForm.FoldersBesideButton.Visible = true;
     }
 
     internal void DisableFolderTree()
     {
-        mainForm.FileSpltr.Enabled = false;
+        mainForm.FolderTree.Enabled = false;
     }
 
     /// <summary>
@@ -593,13 +593,13 @@ public sealed class PstLoader
     /// </summary>
     internal void ResetSelectedTree()
     {
-        mainForm.MyOptionsFreezer.Nodes.Clear();
-        mainForm.hg.SelectedIndex = 2;
+        mainForm.ResultTree.Nodes.Clear();
+        mainForm.Tabs.SelectedIndex = 2;
     }
 
     internal void ShowFirstTab()
     {
-        mainForm.hg.SelectedIndex = 1;
+        mainForm.Tabs.SelectedIndex = 1;
     }
 
     public void DoNothing()
@@ -625,7 +625,7 @@ public sealed class PstLoader
         }
         else
         {
-            foreach (TreeNode current in mainForm.MyOptionsFreezer.Nodes)
+            foreach (TreeNode current in mainForm.ResultTree.Nodes)
             {
                 if (current.Text == substring)
                 {
@@ -644,7 +644,7 @@ public sealed class PstLoader
     public void AddTreeNode(TreeNode oTreeNode)
     {
         Application.DoEvents();
-        mainForm.MyOptionsFreezer.Nodes.Add(oTreeNode);
+        mainForm.ResultTree.Nodes.Add(oTreeNode);
         oTreeNode.ImageIndex = 0;
         oTreeNode.SelectedImageIndex = 0;
     }
@@ -686,20 +686,20 @@ public sealed class PstLoader
             if (progressForm == null)
             {
                 progressForm = new ProgressForm(this);
-                mainForm.hg.Enabled = false;
+                mainForm.Tabs.Enabled = false;
             }
             else
             {
                 return;
             }
-            mainForm.ih.Text = subfolderdir + StringTable.ls(163106006);
+            mainForm.ResultFileLabel.Text = subfolderdir + StringTable.ls(163106006);
             num = exporter.ly(text);
             // The size from the exporter is in bytes; dividing by 1048576 gives megabytes for the
             // label.
             num /= 1048576.0;
-            mainForm.ij.Text = num.ToString(StringTable.ls(163106089)) + StringTable.ls(163105987);
+            mainForm.ResultSizeLabel.Text = num.ToString(StringTable.ls(163106089)) + StringTable.ls(163105987);
             num2 = exporter.lz(text);
-            mainForm.il.Text = num2.ToString();
+            mainForm.ResultItemsLabel.Text = num2.ToString();
             // When table is true the window is released at once without being shown, after only
             // the labels are filled.
             if (table)
@@ -727,7 +727,7 @@ public sealed class PstLoader
     public void CloseProgressForm()
     {
         progressForm = null;
-        mainForm.hg.Enabled = true;
+        mainForm.Tabs.Enabled = true;
     }
   
     /// <summary>
@@ -739,15 +739,15 @@ public sealed class PstLoader
         try
         {
             treeForm = new TreeForm(mainForm);
-            TreeNodeCollection nodes = mainForm.FileSpltr.Nodes;
+            TreeNodeCollection nodes = mainForm.FolderTree.Nodes;
             // Count - 1 + 1 is simply Count, so the array fits every top-level node.
-            TreeNode[] mainNodes = new TreeNode[mainForm.FileSpltr.Nodes.Count - 1 + 1];
-            mainForm.FileSpltr.Nodes.CopyTo(mainNodes, 0);
-            mainForm.FileSpltr.Nodes.Clear();
+            TreeNode[] mainNodes = new TreeNode[mainForm.FolderTree.Nodes.Count - 1 + 1];
+            mainForm.FolderTree.Nodes.CopyTo(mainNodes, 0);
+            mainForm.FolderTree.Nodes.Clear();
             treeForm.LeftTree.Nodes.AddRange(mainNodes);
-            TreeNode[] selectedNodes = new TreeNode[mainForm.MyOptionsFreezer.Nodes.Count - 1 + 1];
-            mainForm.MyOptionsFreezer.Nodes.CopyTo(selectedNodes, 0);
-            mainForm.MyOptionsFreezer.Nodes.Clear();
+            TreeNode[] selectedNodes = new TreeNode[mainForm.ResultTree.Nodes.Count - 1 + 1];
+            mainForm.ResultTree.Nodes.CopyTo(selectedNodes, 0);
+            mainForm.ResultTree.Nodes.Clear();
             treeForm.RightTree.Nodes.AddRange(selectedNodes);
             treeForm.ShowDialog(mainForm);
             treeForm.Dispose();

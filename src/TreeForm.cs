@@ -34,13 +34,13 @@ public sealed class TreeForm : System.Windows.Forms.Form
         this.LeftTree.Nodes.CopyTo(tnColl, 0);
         this.LeftTree.Nodes.Clear();
 
-        this.p2.FileSpltr.Nodes.AddRange(tnColl);
+        this.p2.FolderTree.Nodes.AddRange(tnColl);
 
         TreeNode[] tn_2Coll = new TreeNode[this.RightTree.Nodes.Count];
         this.RightTree.Nodes.CopyTo(tn_2Coll, 0);
         this.RightTree.Nodes.Clear();
 
-        this.p2.MyOptionsFreezer.Nodes.AddRange(tn_2Coll);
+        this.p2.ResultTree.Nodes.AddRange(tn_2Coll);
     }
 
     /// <summary>

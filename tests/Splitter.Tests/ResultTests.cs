@@ -12,14 +12,14 @@ public class ResultTests
     {
         using (MainForm form = Ui.Open(Ui.Sample))
         {
-            form.gt.Text = "3";
-            string target = SplitTests.Split(form, form.hb);
-            TreeNode file = form.MyOptionsFreezer.Nodes[3];
+            form.WholeFileSizeBox.Text = "3";
+            string target = SplitTests.Split(form, form.WholeFileOption);
+            TreeNode file = form.ResultTree.Nodes[3];
 
-            form.MyOptionsFreezer.SelectedNode = form.MyOptionsFreezer.Nodes[0];
-            Assert.Equal("sample_1" + StringTable.ls(163106006), form.ih.Text);
-            Assert.Equal("2", form.il.Text);
-            Assert.NotEqual(string.Empty, form.ij.Text);
+            form.ResultTree.SelectedNode = form.ResultTree.Nodes[0];
+            Assert.Equal("sample_1" + StringTable.ls(163106006), form.ResultFileLabel.Text);
+            Assert.Equal("2", form.ResultItemsLabel.Text);
+            Assert.NotEqual(string.Empty, form.ResultSizeLabel.Text);
 
             ProgressForm details = DoubleClick(form, file);
             Assert.Equal("2", details.FooterLabel.Text);
@@ -33,8 +33,8 @@ public class ResultTests
 
             // A file that is gone: the tabs stay usable.
             File.Delete(Path.Combine(target, StringTable.ls(163106054) + "sample_1" + StringTable.ls(163106006)));
-            form.MyOptionsFreezer.SelectedNode = form.MyOptionsFreezer.Nodes[0];
-            Assert.True(form.hg.Enabled);
+            form.ResultTree.SelectedNode = form.ResultTree.Nodes[0];
+            Assert.True(form.Tabs.Enabled);
         }
     }
 
@@ -43,8 +43,8 @@ public class ResultTests
     {
         using (MainForm form = Ui.Open(Ui.Sample))
         {
-            form.gt.Text = "3";
-            SplitTests.Split(form, form.hb);
+            form.WholeFileSizeBox.Text = "3";
+            SplitTests.Split(form, form.WholeFileOption);
             int left = 0, right = 0;
             Color sent = Color.Empty, inbox = Color.Empty;
             Timer timer = new Timer();
@@ -63,14 +63,14 @@ public class ResultTests
                 window.Close();
             };
             timer.Start();
-            form.ie.PerformClick();
+            form.FoldersBesideButton.PerformClick();
 
             Assert.Equal(1, left);
             Assert.Equal(4, right);
             Assert.Equal(SystemColors.Highlight, sent);
             Assert.NotEqual(SystemColors.Highlight, inbox);
-            Assert.Single(form.FileSpltr.Nodes);
-            Assert.Equal(4, form.MyOptionsFreezer.Nodes.Count);
+            Assert.Single(form.FolderTree.Nodes);
+            Assert.Equal(4, form.ResultTree.Nodes.Count);
         }
     }
 
@@ -79,7 +79,7 @@ public class ResultTests
     {
         node.EnsureVisible();
         Application.DoEvents();
-        Point point = form.MyOptionsFreezer.PointToScreen(new Point(node.Bounds.X + 5, node.Bounds.Y + node.Bounds.Height / 2));
+        Point point = form.ResultTree.PointToScreen(new Point(node.Bounds.X + 5, node.Bounds.Y + node.Bounds.Height / 2));
         Process.Start("xdotool", "mousemove " + point.X + " " + point.Y + " click --repeat 2 --delay 80 1").WaitForExit();
         ProgressForm details = null;
         Ui.WaitFor(() => (details = Application.OpenForms.OfType<ProgressForm>().FirstOrDefault(f => f.Visible)) != null);

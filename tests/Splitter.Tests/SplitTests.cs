@@ -12,10 +12,10 @@ public class SplitTests
     {
         using (MainForm form = Ui.Open(Ui.Sample))
         {
-            form.gt.Text = "3";
-            string target = Split(form, form.hb);
-            Assert.Equal(new[] { "sample_1", "sample_2", "sample_3", "sample_4" }, Ui.Texts(form.MyOptionsFreezer.Nodes));
-            Assert.Equal(Ui.Node("Inbox", 2), form.MyOptionsFreezer.Nodes[0].Nodes[0].Text);
+            form.WholeFileSizeBox.Text = "3";
+            string target = Split(form, form.WholeFileOption);
+            Assert.Equal(new[] { "sample_1", "sample_2", "sample_3", "sample_4" }, Ui.Texts(form.ResultTree.Nodes));
+            Assert.Equal(Ui.Node("Inbox", 2), form.ResultTree.Nodes[0].Nodes[0].Text);
             // 1024 + 2048 is the size exactly; the item of 4000 is larger than the size and goes alone.
             Assert.Equal("Inbox[a b] ", Contents(target, "sample_1"));
             Assert.Equal("Inbox[c] ", Contents(target, "sample_2"));
@@ -30,9 +30,9 @@ public class SplitTests
     {
         using (MainForm form = Ui.Open(Ui.Sample))
         {
-            form.gq.Text = "3";
-            string target = Split(form, form.hd);
-            Assert.Equal(new[] { "Inbox", "Inbox_2", "Inbox_3", "Sent", "Empty" }, Ui.Texts(form.MyOptionsFreezer.Nodes));
+            form.EachFolderSizeBox.Text = "3";
+            string target = Split(form, form.EachFolderOption);
+            Assert.Equal(new[] { "Inbox", "Inbox_2", "Inbox_3", "Sent", "Empty" }, Ui.Texts(form.ResultTree.Nodes));
             Assert.Equal("Inbox[a b] ", Contents(target, "Inbox"));
             Assert.Equal("Inbox[] Inbox/Projects[d] ", Contents(target, "Inbox_3"));
             Assert.Equal("Empty[] ", Contents(target, "Empty"));
@@ -44,13 +44,13 @@ public class SplitTests
     {
         using (MainForm form = Ui.Open(Ui.Sample))
         {
-            TreeNode inbox = form.FileSpltr.Nodes[0].Nodes[0];
+            TreeNode inbox = form.FolderTree.Nodes[0].Nodes[0];
             inbox.Nodes[0].Checked = true;
-            form.FileSpltr.Nodes[0].Nodes[1].Checked = true;
+            form.FolderTree.Nodes[0].Nodes[1].Checked = true;
             inbox.Checked = true;
             inbox.Checked = false;
-            string target = Split(form, form.hc);
-            Assert.Equal(new[] { "Projects", "Sent" }, Ui.Texts(form.MyOptionsFreezer.Nodes));
+            string target = Split(form, form.MarkedFoldersOption);
+            Assert.Equal(new[] { "Projects", "Sent" }, Ui.Texts(form.ResultTree.Nodes));
             Assert.Equal("Projects[d] ", Contents(target, "Projects"));
             Assert.Equal("Sent[e] ", Contents(target, "Sent"));
             Assert.Equal(2, Directory.GetFiles(target).Length);
@@ -62,10 +62,10 @@ public class SplitTests
     {
         using (MainForm form = Ui.Open(Ui.Sample))
         {
-            form.FileSpltr.Nodes[0].Nodes[1].Checked = true;
-            form.FileSpltr.Nodes[0].Checked = true;
-            string target = Split(form, form.hc);
-            Assert.Equal(new[] { "Inbox", "Sent", "Empty" }, Ui.Texts(form.MyOptionsFreezer.Nodes));
+            form.FolderTree.Nodes[0].Nodes[1].Checked = true;
+            form.FolderTree.Nodes[0].Checked = true;
+            string target = Split(form, form.MarkedFoldersOption);
+            Assert.Equal(new[] { "Inbox", "Sent", "Empty" }, Ui.Texts(form.ResultTree.Nodes));
             Assert.Equal("Inbox[a b c] Inbox/Projects[d] ", Contents(target, "Inbox"));
         }
     }
@@ -75,39 +75,39 @@ public class SplitTests
     {
         using (MainForm form = Ui.Open(Ui.Sample))
         {
-            form.gb.PerformClick();
-            form.hc.Checked = true;
+            form.NextButton.PerformClick();
+            form.MarkedFoldersOption.Checked = true;
             string target = Ui.NewFolder();
             form.OutputFolderDialog.SelectedPath = target;
 
             // The output-folder dialog cancelled, then its warning.
             Timer answers = Ui.Answer("Escape", "Return");
-            form.hf.PerformClick();
+            form.SplitButton.PerformClick();
             Assert.False(answers.Enabled);
-            Assert.False(form.ic.Visible);
+            Assert.False(form.CancelSplitButton.Visible);
 
             // Nothing marked: the folder, then the warning.
             answers = Ui.Answer("Return", "Return");
-            form.hf.PerformClick();
-            Ui.WaitFor(() => !answers.Enabled && form.hf.Enabled);
+            form.SplitButton.PerformClick();
+            Ui.WaitFor(() => !answers.Enabled && form.SplitButton.Enabled);
 
             // A marked name that matches no folder.
-            TreeNode sent = form.FileSpltr.Nodes[0].Nodes[1];
+            TreeNode sent = form.FolderTree.Nodes[0].Nodes[1];
             sent.Text = Ui.Node("Sent", 7);
             sent.Checked = true;
-            Split(form, form.hc);
-            Assert.Empty(form.MyOptionsFreezer.Nodes);
+            Split(form, form.MarkedFoldersOption);
+            Assert.Empty(form.ResultTree.Nodes);
             Assert.Empty(Directory.GetFiles(target));
 
             // A size that is no number: its message, then the window is usable again.
-            form.gt.Text = "abc";
-            form.hg.SelectedIndex = 1;
-            form.hb.Checked = true;
+            form.WholeFileSizeBox.Text = "abc";
+            form.Tabs.SelectedIndex = 1;
+            form.WholeFileOption.Checked = true;
             answers = Ui.Answer("Return", "Return");
-            form.hf.PerformClick();
-            Ui.WaitFor(() => !answers.Enabled && form.hf.Enabled);
-            Assert.True(form.hf.Enabled && form.gt.Enabled && form.hj.Enabled);
-            Assert.False(form.ic.Visible || form.he.Visible);
+            form.SplitButton.PerformClick();
+            Ui.WaitFor(() => !answers.Enabled && form.SplitButton.Enabled);
+            Assert.True(form.SplitButton.Enabled && form.WholeFileSizeBox.Enabled && form.OpenButton.Enabled);
+            Assert.False(form.CancelSplitButton.Visible || form.ProgressBar.Visible);
             Assert.Empty(Directory.GetFiles(target));
         }
     }
@@ -119,19 +119,19 @@ public class SplitTests
         for (int i = 0; i < 400; i++) mailbox.Append("<item subject=\"m" + i + "\" size=\"2000\" />");
         using (MainForm form = Ui.Open(mailbox.Append("</folder></store>").ToString()))
         {
-            form.gt.Text = "1";
-            form.gb.PerformClick();
-            form.hb.Checked = true;
+            form.WholeFileSizeBox.Text = "1";
+            form.NextButton.PerformClick();
+            form.WholeFileOption.Checked = true;
             string target = Ui.NewFolder();
             form.OutputFolderDialog.SelectedPath = target;
             Ui.Answer("Return");
-            form.hf.PerformClick();
-            Ui.WaitFor(() => form.MyOptionsFreezer.Nodes.Count > 3);
-            Assert.True(form.ic.Visible);
+            form.SplitButton.PerformClick();
+            Ui.WaitFor(() => form.ResultTree.Nodes.Count > 3);
+            Assert.True(form.CancelSplitButton.Visible);
 
-            form.ic.PerformClick();
-            Assert.False(form.ic.Visible);
-            Assert.True(form.hj.Enabled && form.hf.Enabled && form.FileSpltr.Enabled);
+            form.CancelSplitButton.PerformClick();
+            Assert.False(form.CancelSplitButton.Visible);
+            Assert.True(form.OpenButton.Enabled && form.SplitButton.Enabled && form.FolderTree.Enabled);
             Assert.InRange(Directory.GetFiles(target).Length, 4, 399);
         }
     }
@@ -139,13 +139,13 @@ public class SplitTests
     /// <summary>Runs the split that the option gives into a new folder, through the window.</summary>
     internal static string Split(MainForm form, RadioButton option)
     {
-        form.gb.PerformClick();
+        form.NextButton.PerformClick();
         option.Checked = true;
         string target = form.OutputFolderDialog.SelectedPath;
         if (!Directory.Exists(target)) form.OutputFolderDialog.SelectedPath = target = Ui.NewFolder();
         Timer answers = Ui.Answer("Return", "Return");
-        form.hf.PerformClick();
-        Ui.WaitFor(() => !answers.Enabled && form.ie.Visible);
+        form.SplitButton.PerformClick();
+        Ui.WaitFor(() => !answers.Enabled && form.FoldersBesideButton.Visible);
         return target;
     }
 

@@ -95,9 +95,9 @@ internal static class Ui
         MainForm form = new MainForm();
         form.Show();
         Type(path, "Return");
-        form.hj.PerformClick();
-        Assert.False(form.hj.Enabled, "Open is off while the file loads");
-        WaitFor(() => form.hw.Text != string.Empty);
+        form.OpenButton.PerformClick();
+        Assert.False(form.OpenButton.Enabled, "Open is off while the file loads");
+        WaitFor(() => form.ItemsLabel.Text != string.Empty);
         return form;
     }
 }
