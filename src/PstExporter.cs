@@ -32,24 +32,24 @@ internal sealed class PstExporter
         this.loader = loader;
     }
 
-    internal void lb(string path)
+    internal void ReadStore(string path)
     {
         sourcePath = path;
         storeName = loader.PstStore.Name;
         itemCount = CountItems(loader.PstStore.IPMRootFolder);
     }
 
-    internal string lb()
+    internal string GetStoreName()
     {
         return storeName;
     }
 
-    internal int ma()
+    internal int GetItemCount()
     {
         return itemCount;
     }
 
-    internal long ly(string path)
+    internal long GetFileSize(string path)
     {
         return new FileInfo(path).Length;
     }
@@ -58,7 +58,7 @@ internal sealed class PstExporter
     /// The whole store, every folder at any depth, into files named after the source file with
     /// _1, _2, ... after it.
     /// </summary>
-    internal void lb(string target, long size)
+    internal void SplitWholeFile(string target, long size)
     {
         RDOFolder root = loader.PstStore.IPMRootFolder;
         Begin(target, size, Path.GetFileNameWithoutExtension(sourcePath), true, CountItems(root));
@@ -73,7 +73,7 @@ internal sealed class PstExporter
     /// The folder whose tree text equals name, with its subfolders, at the top of its own files;
     /// nothing is written when no folder has that text.
     /// </summary>
-    internal void lb(string target, string name, long size)
+    internal void SplitMarkedFolder(string target, string name, long size)
     {
         RDOFolder folder = FindFolder(loader.PstStore.IPMRootFolder, name);
         if (folder != null) SplitFolder(target, folder, size);
@@ -82,7 +82,7 @@ internal sealed class PstExporter
     /// <summary>
     /// Every top-level folder, each into its own files.
     /// </summary>
-    internal void lc(string target, long size)
+    internal void SplitEachFolder(string target, long size)
     {
         foreach (RDOFolder folder in loader.PstStore.IPMRootFolder.Folders)
         {
@@ -93,7 +93,7 @@ internal sealed class PstExporter
     /// <summary>
     /// The number of items in every folder, at any depth, of the store at path.
     /// </summary>
-    internal int lz(string path)
+    internal int CountFileItems(string path)
     {
         return CountItems(loader.Session.Stores.AddPSTStore(path, 1, string.Empty).IPMRootFolder);
     }
@@ -102,7 +102,7 @@ internal sealed class PstExporter
     /// With folder empty, lists the file's folders at any depth; else the items of the folder
     /// whose tree text equals folder.
     /// </summary>
-    internal void lc(string path, string folder)
+    internal void ShowFileContents(string path, string folder)
     {
         RDOFolder root = loader.Session.Stores.AddPSTStore(path, 1, string.Empty).IPMRootFolder;
         int position = 0;

@@ -161,7 +161,7 @@ public sealed class PstLoader
         {
             LoadArgs open = (LoadArgs)mInstance;
             exporter = new PstExporter(open.Owner);
-            exporter.lb(open.Title);
+            exporter.ReadStore(open.Title);
             mainForm.Invoke(new UpdateTreeDelegate(this.ShowLoadedTree));
         }
         catch (Exception)
@@ -175,9 +175,9 @@ public sealed class PstLoader
         try
         {
             Application.DoEvents();
-            string storeName = exporter.lb();
-            TotalItems = exporter.ma();
-            SizeMb = exporter.ly(mainForm.FileNameBox.Text);
+            string storeName = exporter.GetStoreName();
+            TotalItems = exporter.GetItemCount();
+            SizeMb = exporter.GetFileSize(mainForm.FileNameBox.Text);
             // Converts bytes to megabytes; 5242880 bytes shows as 5 in the format used.
             SizeMb = SizeMb / 1048576f;
 
@@ -275,14 +275,14 @@ public sealed class PstLoader
                 // the form.
                 size = SplitSizeKb * 1024;
                 mainForm.Invoke(new TreeResetDelegate(this.ResetSelectedTree));
-                exporter.lb(target, size);
+                exporter.SplitWholeFile(target, size);
             }
             if (mainForm.EachFolderOption.Checked)
             {
                 mainForm.Invoke(new ReadSizeDelegate(this.ReadChunkSizeKb));
                 size = SplitSizeKb * 1024;
                 mainForm.Invoke(new TreeResetDelegate(this.ResetSelectedTree));
-                exporter.lc(target, size);
+                exporter.SplitEachFolder(target, size);
             }
             if (mainForm.MarkedFoldersOption.Checked)
             {
@@ -323,10 +323,10 @@ public sealed class PstLoader
 						// split over the whole store with a fixed 1 MB size, and the break skips
 						// every entry after it, so nothing else in the list is exported
 						// individually.
-						exporter.lc(target, size);
+						exporter.SplitEachFolder(target, size);
 						break;
 					}
-					exporter.lb(target, name, size);
+					exporter.SplitMarkedFolder(target, name, size);
 					float prosent = (float)index / (float)count * 100;
 					Percent = (int)prosent;
 					mainForm.Invoke(new ProgressValueDelegate(this.UpdateProgress), new object[]
@@ -693,12 +693,12 @@ public sealed class PstLoader
                 return;
             }
             mainForm.ResultFileLabel.Text = subfolderdir + StringTable.ls(163106006);
-            num = exporter.ly(text);
+            num = exporter.GetFileSize(text);
             // The size from the exporter is in bytes; dividing by 1048576 gives megabytes for the
             // label.
             num /= 1048576.0;
             mainForm.ResultSizeLabel.Text = num.ToString(StringTable.ls(163106089)) + StringTable.ls(163105987);
-            num2 = exporter.lz(text);
+            num2 = exporter.CountFileItems(text);
             mainForm.ResultItemsLabel.Text = num2.ToString();
             // When table is true the window is released at once without being shown, after only
             // the labels are filled.
@@ -710,7 +710,7 @@ public sealed class PstLoader
             {
                 Application.DoEvents();
                 progressForm.Show(mainForm);
-                exporter.lc(text, folder);
+                exporter.ShowFileContents(text, folder);
 
                 Application.DoEvents();
 
