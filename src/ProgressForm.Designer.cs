@@ -40,6 +40,6 @@ public sealed partial class ProgressForm
 
     private void ProgressForm_FormClosed(object sender, FormClosedEventArgs e)
     {
-        p2.CloseProgressForm();
+        loader.CloseProgressForm();
     }
 }

@@ -42,11 +42,11 @@ public sealed class PstLoader
     public delegate void FolderTreeDelegate();
     public delegate void TreeResetDelegate();
     public delegate void AddNodeDelegate(TreeNode node);
-    public delegate void AddChildrenDelegate(string folder, TreeNode node, ArrayList table, long size);
+    public delegate void AddChildrenDelegate(string folder, TreeNode node, ArrayList subfolders, long size);
     public delegate void EmptyDelegate();
     public delegate void PanelVisibilityDelegate();
     public delegate void ProgressTextDelegate(long value, string folder);
-    public delegate void MessageDelegate(string errormsg, string title);
+    public delegate void MessageDelegate(string message, string kind);
     public delegate void ClearInfoDelegate();
 
     public PstLoader(MainForm form1)
@@ -108,14 +108,14 @@ public sealed class PstLoader
                 if (PstStore.StoreKind == TxStoreKind.skPstAnsi) mainForm.KindLabel.Text = StringTable.ls(163105423);
                 if (PstStore.StoreKind == TxStoreKind.skPstUnicode) mainForm.KindLabel.Text = StringTable.ls(163105457);
                 mainForm.NameLabel.Text = GetFileName(fileName);
-                LoadArgs mInstance = new LoadArgs();
-                mInstance.Title = mainForm.FileNameBox.Text;
-                mInstance.Owner = this;
+                LoadArgs args = new LoadArgs();
+                args.FileName = mainForm.FileNameBox.Text;
+                args.Owner = this;
                 Application.DoEvents();
                 // Reading the store runs on its own thread so the form keeps painting; LoadPst
                 // hands the tree building back through Invoke when it is done.
                 Thread thread = new Thread(new ParameterizedThreadStart(this.LoadPst));
-                thread.Start(mInstance);
+                thread.Start(args);
                 // The open action is re-enabled when loading ends, in ShowLoadedTree or
                 // ShowLoadError, so no second file can be opened while the first is being read.
             }
@@ -155,13 +155,13 @@ public sealed class PstLoader
     /// Runs on the worker thread. A failure ends the load through ShowLoadError on the UI thread,
     /// unless the window is already closed.
     /// </summary>
-    private void LoadPst(object mInstance)
+    private void LoadPst(object args)
     {
         try
         {
-            LoadArgs open = (LoadArgs)mInstance;
+            LoadArgs open = (LoadArgs)args;
             exporter = new PstExporter(open.Owner);
-            exporter.ReadStore(open.Title);
+            exporter.ReadStore(open.FileName);
             mainForm.Invoke(new UpdateTreeDelegate(this.ShowLoadedTree));
         }
         catch (Exception)
@@ -200,11 +200,11 @@ public sealed class PstLoader
         }
     }
 
-    private void AddFolderNodes(RDOFolder oRdo1_IPMRootFolder, TreeNode parentNode, bool nested)
+    private void AddFolderNodes(RDOFolder parentFolder, TreeNode parentNode, bool nested)
     {
         try
         {
-            foreach (RDOFolder rDOFolder in oRdo1_IPMRootFolder.Folders)
+            foreach (RDOFolder folder in parentFolder.Folders)
             {
                 // Only top-level folders advance the counter; the recursive calls pass nested =
                 // true so subfolders do not count twice.
@@ -217,10 +217,10 @@ public sealed class PstLoader
                     float prosent = (float)folderCounter / (float)TotalItems * 100;
                     Percent = (int)prosent;
                 }
-                TreeNode childNode = new TreeNode(rDOFolder.Name + StringTable.ls(163106110) + rDOFolder.Items.Count + StringTable.ls(163106262));
+                TreeNode childNode = new TreeNode(folder.Name + StringTable.ls(163106110) + folder.Items.Count + StringTable.ls(163106262));
                 // A folder with no items gets a regular-style font, which lets empty folders look
                 // different from the tree's own font.
-                if (rDOFolder.Items.Count == 0)
+                if (folder.Items.Count == 0)
                 {
                     System.Drawing.Font font = new System.Drawing.Font(mainForm.FolderTree.Font, System.Drawing.FontStyle.Regular);
                     childNode.NodeFont = font;
@@ -228,9 +228,9 @@ public sealed class PstLoader
                 childNode.ImageIndex = 1;
                 childNode.SelectedImageIndex = 1;
                 parentNode.Nodes.Add(childNode);
-                if (rDOFolder.Folders.Count > 0)
+                if (folder.Folders.Count > 0)
                 {
-                    AddFolderNodes(rDOFolder, childNode, true);
+                    AddFolderNodes(folder, childNode, true);
                 }
                 Application.DoEvents();
             }
@@ -393,11 +393,11 @@ public sealed class PstLoader
         MarkedNames.Clear();
     }
 
-    public void SetCurrentItem(string folder, long size, string folder2nd)
+    public void SetCurrentItem(string subject, long size, string folder)
     {
-        CurrentItem = folder;
+        CurrentItem = subject;
         ItemBytes = size;
-        ItemPath = folder2nd;
+        ItemPath = folder;
         mainForm.Invoke(new RefreshLabelsDelegate(this.RefreshItemLabels));
     }
 
@@ -608,14 +608,14 @@ public sealed class PstLoader
     }
 
     /// <summary>
-    /// With level true a new top node is added to the selected-folders tree; otherwise the folder
-    /// goes under every existing top node whose text equals substring, so a missing match adds
+    /// With newFile true a new top node is added to the selected-folders tree; otherwise the folder
+    /// goes under every existing top node whose text equals fileNode, so a missing match adds
     /// nothing and duplicates add it more than once.
     /// </summary>
-    public void AddRootNode(string folder, bool level, ArrayList table, long size, string substring)
+    public void AddRootNode(string folder, bool newFile, ArrayList subfolders, long size, string fileNode)
     {
         string node1 = folder;
-        if (level)
+        if (newFile)
         {
             PendingNode = new TreeNode(node1);
             mainForm.Invoke(new AddNodeDelegate(this.AddTreeNode), new object[]
@@ -627,13 +627,13 @@ public sealed class PstLoader
         {
             foreach (TreeNode current in mainForm.ResultTree.Nodes)
             {
-                if (current.Text == substring)
+                if (current.Text == fileNode)
                 {
                     mainForm.Invoke(new AddChildrenDelegate(this.AddChildNodes), new object[]
                         {
                         node1,
                         current,
-                        table,
+                        subfolders,
                         size
                         });
                 }
@@ -649,7 +649,7 @@ public sealed class PstLoader
         oTreeNode.SelectedImageIndex = 0;
     }
 
-    public void AddChildNodes(string folder, TreeNode parent, ArrayList table, long size)
+    public void AddChildNodes(string folder, TreeNode parent, ArrayList subfolders, long size)
     {
         Application.DoEvents();
 	    // FolderNode is kept as the last folder node added so UpdateProgressText can rewrite its
@@ -657,9 +657,9 @@ public sealed class PstLoader
 	    FolderNode = new TreeNode(folder + StringTable.ls(163106110) + size + StringTable.ls(163106015));
         parent.Nodes.Add(FolderNode);
         parent.Expand();
-        if (table.Count > 0)
+        if (subfolders.Count > 0)
         {
-            foreach (object current in table)
+            foreach (object current in subfolders)
             {
                 TreeNode treeNode = new TreeNode(current.ToString());
                 FolderNode.Nodes.Add(treeNode);
@@ -675,14 +675,14 @@ public sealed class PstLoader
     /// Only one progress window may exist at a time: a second call while progressForm is set
     /// returns at once, and CloseProgressForm clears the field so the next call can open one.
     /// </summary>
-    internal void BeginExport(string subfolderdir, string folder, string order, bool table)
+    internal void BeginExport(string baseName, string folder, string target, bool labelsOnly)
     {
-        string text = string.Empty;
-        double num = 0.0;
-        int num2 = 0;
+        string path = string.Empty;
+        double size = 0.0;
+        int itemCount = 0;
         try
         {
-            text = order + StringTable.ls(163106054) + subfolderdir + StringTable.ls(163106006);
+            path = target + StringTable.ls(163106054) + baseName + StringTable.ls(163106006);
             if (progressForm == null)
             {
                 progressForm = new ProgressForm(this);
@@ -692,17 +692,17 @@ public sealed class PstLoader
             {
                 return;
             }
-            mainForm.ResultFileLabel.Text = subfolderdir + StringTable.ls(163106006);
-            num = exporter.GetFileSize(text);
+            mainForm.ResultFileLabel.Text = baseName + StringTable.ls(163106006);
+            size = exporter.GetFileSize(path);
             // The size from the exporter is in bytes; dividing by 1048576 gives megabytes for the
             // label.
-            num /= 1048576.0;
-            mainForm.ResultSizeLabel.Text = num.ToString(StringTable.ls(163106089)) + StringTable.ls(163105987);
-            num2 = exporter.CountFileItems(text);
-            mainForm.ResultItemsLabel.Text = num2.ToString();
-            // When table is true the window is released at once without being shown, after only
+            size /= 1048576.0;
+            mainForm.ResultSizeLabel.Text = size.ToString(StringTable.ls(163106089)) + StringTable.ls(163105987);
+            itemCount = exporter.CountFileItems(path);
+            mainForm.ResultItemsLabel.Text = itemCount.ToString();
+            // When labelsOnly is true the window is released at once without being shown, after only
             // the labels are filled.
-            if (table)
+            if (labelsOnly)
             {
                 CloseProgressForm();
             }
@@ -710,7 +710,7 @@ public sealed class PstLoader
             {
                 Application.DoEvents();
                 progressForm.Show(mainForm);
-                exporter.ShowFileContents(text, folder);
+                exporter.ShowFileContents(path, folder);
 
                 Application.DoEvents();
 

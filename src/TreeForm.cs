@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 public sealed class TreeForm : System.Windows.Forms.Form
 {
-    private MainForm p2;
+    private MainForm mainForm;
     public System.Windows.Forms.SplitContainer MainSplitter;
     public System.Windows.Forms.TreeView LeftTree;
     public System.Windows.Forms.TreeView RightTree;
@@ -16,10 +16,10 @@ public sealed class TreeForm : System.Windows.Forms.Form
     private System.Windows.Forms.Label rightInfoLabel;
     private System.ComponentModel.IContainer components = null;
 
-    public TreeForm(MainForm p_2)
+    public TreeForm(MainForm mainForm)
     {
         InitializeComponent();
-        p2 = p_2;
+        this.mainForm = mainForm;
     }
 
     private void TreeForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -30,17 +30,17 @@ public sealed class TreeForm : System.Windows.Forms.Form
 
         // Copied to an array and cleared before AddRange, because a TreeNode still in one TreeView
         // cannot be added to another.
-        TreeNode[] tnColl = new TreeNode[this.LeftTree.Nodes.Count];
-        this.LeftTree.Nodes.CopyTo(tnColl, 0);
+        TreeNode[] leftNodes = new TreeNode[this.LeftTree.Nodes.Count];
+        this.LeftTree.Nodes.CopyTo(leftNodes, 0);
         this.LeftTree.Nodes.Clear();
 
-        this.p2.FolderTree.Nodes.AddRange(tnColl);
+        this.mainForm.FolderTree.Nodes.AddRange(leftNodes);
 
-        TreeNode[] tn_2Coll = new TreeNode[this.RightTree.Nodes.Count];
-        this.RightTree.Nodes.CopyTo(tn_2Coll, 0);
+        TreeNode[] rightNodes = new TreeNode[this.RightTree.Nodes.Count];
+        this.RightTree.Nodes.CopyTo(rightNodes, 0);
         this.RightTree.Nodes.Clear();
 
-        this.p2.ResultTree.Nodes.AddRange(tn_2Coll);
+        this.mainForm.ResultTree.Nodes.AddRange(rightNodes);
     }
 
     /// <summary>
@@ -48,14 +48,14 @@ public sealed class TreeForm : System.Windows.Forms.Form
     /// </summary>
     public void ResetNodeColors()
     {
-        foreach (TreeNode tnMainNode in RightTree.Nodes)
+        foreach (TreeNode topNode in RightTree.Nodes)
         {
-            if (tnMainNode.Nodes.Count > 0)
+            if (topNode.Nodes.Count > 0)
             {
-                foreach (TreeNode tcOptionNode in tnMainNode.Nodes)
+                foreach (TreeNode childNode in topNode.Nodes)
                 {
-                    tcOptionNode.BackColor = tcOptionNode.TreeView.BackColor;
-                    tcOptionNode.ForeColor = tcOptionNode.TreeView.ForeColor;
+                    childNode.BackColor = childNode.TreeView.BackColor;
+                    childNode.ForeColor = childNode.TreeView.ForeColor;
                 }
             }
         }
@@ -63,36 +63,36 @@ public sealed class TreeForm : System.Windows.Forms.Form
 
     private void LeftTree_AfterSelect(object sender, TreeViewEventArgs e)
     {
-        string sCaption = string.Empty;
-        sCaption = this.GetNodeCaption(e.Node.Text);
+        string caption = string.Empty;
+        caption = this.GetNodeCaption(e.Node.Text);
 
-        string tnString;
+        string childCaption;
 
-        foreach (TreeNode cInMainTLP in RightTree.Nodes)
+        foreach (TreeNode topNode in RightTree.Nodes)
         {
             // Top-level matches are only ever checked here, never unchecked, so earlier selections
             // stay checked.
-            if (cInMainTLP.Text == sCaption) cInMainTLP.Checked = true;
+            if (topNode.Text == caption) topNode.Checked = true;
 
-            if (cInMainTLP.Nodes.Count > 0)
+            if (topNode.Nodes.Count > 0)
             {
-                foreach (TreeNode cOptionNode in cInMainTLP.Nodes)
+                foreach (TreeNode childNode in topNode.Nodes)
                 {
-                    tnString = string.Empty;
-                    tnString = this.GetNodeCaption(cOptionNode.Text);
+                    childCaption = string.Empty;
+                    childCaption = this.GetNodeCaption(childNode.Text);
 
-                    if (tnString == sCaption)
+                    if (childCaption == caption)
                     {
-                        cOptionNode.BackColor = SystemColors.Highlight;
-                        cOptionNode.ForeColor = SystemColors.HighlightText;
+                        childNode.BackColor = SystemColors.Highlight;
+                        childNode.ForeColor = SystemColors.HighlightText;
 
                         // Expands collapsed parents and scrolls so the highlighted match shows.
-                        cOptionNode.EnsureVisible();
+                        childNode.EnsureVisible();
                     }
                     else
                     {
-                        cOptionNode.BackColor = cOptionNode.TreeView.BackColor;
-                        cOptionNode.ForeColor = cOptionNode.TreeView.ForeColor;
+                        childNode.BackColor = childNode.TreeView.BackColor;
+                        childNode.ForeColor = childNode.TreeView.ForeColor;
                     }
                 }
             }

@@ -31,14 +31,14 @@ public sealed partial class ProgressForm : System.Windows.Forms.Form
     /// <summary>
     /// Loader this window reports on, set once in the constructor.
     /// </summary>
-    private PstLoader p2;
+    private PstLoader loader;
 
     private System.ComponentModel.IContainer components = null;
 
-    public ProgressForm(PstLoader p_2)
+    public ProgressForm(PstLoader loader)
     {
         InitializeComponent();
-        p2 = p_2;
+        this.loader = loader;
     }
 
     protected override void Dispose(bool disposing)

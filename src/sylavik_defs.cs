@@ -16,23 +16,23 @@ internal sealed class PostTextCommand : RegisteredItem
 
 internal sealed class OptionedCommand : RegisteredItem
 {
-    protected bool Enabled = false;
-    protected string FirstValue = string.Empty;
-    protected string SecondValue = string.Empty;
-    protected string ThirdValue = string.Empty;
+    protected bool LabelsOnly = false;
+    protected string BaseName = string.Empty;
+    protected string Folder = string.Empty;
+    protected string OutputFolder = string.Empty;
 
-    public OptionedCommand(PstLoader parent, string r_FirstValue, string r_SecondValue, string r_ThirdValue, bool r_Enabled) : base(parent)
+    public OptionedCommand(PstLoader parent, string r_BaseName, string r_Folder, string r_OutputFolder, bool r_LabelsOnly) : base(parent)
     {
-        this.FirstValue = r_FirstValue;
-        this.SecondValue = r_SecondValue;
-        this.ThirdValue = r_ThirdValue;
-        this.Enabled = r_Enabled;
+        this.BaseName = r_BaseName;
+        this.Folder = r_Folder;
+        this.OutputFolder = r_OutputFolder;
+        this.LabelsOnly = r_LabelsOnly;
     }
 
     public override void Execute()
     {
         // Values go through in the order the constructor took them.
-        this.Target.BeginExport(this.FirstValue, this.SecondValue, this.ThirdValue, this.Enabled);
+        this.Target.BeginExport(this.BaseName, this.Folder, this.OutputFolder, this.LabelsOnly);
     }
 }
 
@@ -54,7 +54,7 @@ internal sealed class DefaultCommand : RegisteredItem
 internal sealed class LoadArgs
 {
     public PstLoader Owner;
-    public string Title;
+    public string FileName;
 
     public LoadArgs()
     { }

@@ -14,11 +14,11 @@ internal abstract class RegisteredItem
 
         // Incremented before being read, so the first command gets 1 and each later one the next
         // number.
-        RegisteredItem.processorAssingmentNo++;
-        this.InstanceId = RegisteredItem.processorAssingmentNo;
+        RegisteredItem.instanceCount++;
+        this.InstanceId = RegisteredItem.instanceCount;
     }
 
-    private static int processorAssingmentNo = 0;
+    private static int instanceCount = 0;
 
 }
 
