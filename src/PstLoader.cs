@@ -533,15 +533,11 @@ public sealed class PstLoader
         mainForm.SplittingLabel.Visible = false;
     }
 
-    /// <summary>
-    /// WorkingLabel is set visible twice; showing it once is enough.
-    /// </summary>
     public void ShowProgressControls()
     {
         mainForm.WorkingLabel.Visible = true;
         mainForm.WaitLabel.Visible = true;
         mainForm.ProgressBar.Visible = true;
-        mainForm.WorkingLabel.Visible = true;
     }
 
     public void HideProgressControls()
@@ -614,10 +610,9 @@ public sealed class PstLoader
     /// </summary>
     public void AddRootNode(string folder, bool newFile, ArrayList subfolders, long size, string fileNode)
     {
-        string node1 = folder;
         if (newFile)
         {
-            PendingNode = new TreeNode(node1);
+            PendingNode = new TreeNode(folder);
             mainForm.Invoke(new AddNodeDelegate(this.AddTreeNode), new object[]
             {
                 PendingNode
@@ -631,7 +626,7 @@ public sealed class PstLoader
                 {
                     mainForm.Invoke(new AddChildrenDelegate(this.AddChildNodes), new object[]
                         {
-                        node1,
+                        folder,
                         current,
                         subfolders,
                         size
@@ -739,13 +734,11 @@ public sealed class PstLoader
         try
         {
             treeForm = new TreeForm(mainForm);
-            TreeNodeCollection nodes = mainForm.FolderTree.Nodes;
-            // Count - 1 + 1 is simply Count, so the array fits every top-level node.
-            TreeNode[] mainNodes = new TreeNode[mainForm.FolderTree.Nodes.Count - 1 + 1];
+            TreeNode[] mainNodes = new TreeNode[mainForm.FolderTree.Nodes.Count];
             mainForm.FolderTree.Nodes.CopyTo(mainNodes, 0);
             mainForm.FolderTree.Nodes.Clear();
             treeForm.LeftTree.Nodes.AddRange(mainNodes);
-            TreeNode[] selectedNodes = new TreeNode[mainForm.ResultTree.Nodes.Count - 1 + 1];
+            TreeNode[] selectedNodes = new TreeNode[mainForm.ResultTree.Nodes.Count];
             mainForm.ResultTree.Nodes.CopyTo(selectedNodes, 0);
             mainForm.ResultTree.Nodes.Clear();
             treeForm.RightTree.Nodes.AddRange(selectedNodes);

@@ -63,8 +63,7 @@ public sealed class TreeForm : System.Windows.Forms.Form
 
     private void LeftTree_AfterSelect(object sender, TreeViewEventArgs e)
     {
-        string caption = string.Empty;
-        caption = this.GetNodeCaption(e.Node.Text);
+        string caption = this.GetNodeCaption(e.Node.Text);
 
         string childCaption;
 
@@ -78,7 +77,6 @@ public sealed class TreeForm : System.Windows.Forms.Form
             {
                 foreach (TreeNode childNode in topNode.Nodes)
                 {
-                    childCaption = string.Empty;
                     childCaption = this.GetNodeCaption(childNode.Text);
 
                     if (childCaption == caption)
