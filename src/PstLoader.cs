@@ -49,9 +49,9 @@ public sealed class PstLoader
     public delegate void MessageDelegate(string message, string kind);
     public delegate void ClearInfoDelegate();
 
-    public PstLoader(MainForm form1)
+    public PstLoader(MainForm mainForm)
     {
-        this.mainForm = form1;
+        this.mainForm = mainForm;
     }
 
     internal void ShowMarkedItems()
@@ -822,7 +822,7 @@ public sealed class PstLoader
         progressForm.DataGrid.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
     }
 
-    public void AddSizedRow(string name, string count, string size1, int position)
+    public void AddSizedRow(string name, string count, string size, int position)
     {
         int num = position + 1;
         Application.DoEvents();
@@ -832,7 +832,7 @@ public sealed class PstLoader
 			name
 		});
         progressForm.DataGrid.Rows[position].Cells[1].Value = count;
-        progressForm.DataGrid.Rows[position].Cells[2].Value = size1;
+        progressForm.DataGrid.Rows[position].Cells[2].Value = size;
         Application.DoEvents();
     }
 
